@@ -1,0 +1,33 @@
+public class M_E_BeamShield_Red : Module
+{
+    public M_E_BeamShield_Red()
+    {
+    }
+
+    public override void Deploy(Unit unit, float level, float power = 9999f)
+    {
+        base.Deploy(unit, level, power);
+    }
+
+    public override void Calibrate(float level, float power)
+    {
+        this.name = "Block Damage";
+        this.actionType = ActionType.ActionWithSwitch;
+        this.condition = Condition.OnStartAndStopShoot;
+
+        this.procChance = 100;
+        this.cooldown = 0f;
+        descriptionString = "When you take damage give a change " + this.procChance + "% to block " + (int)this.staticPower + " damage";
+    }
+
+    public override void ActionWithSwitch(bool isSwitchedOn)
+    {
+        // Switching off is ignored. A zero cooldown means each start of shooting reapplies the
+        // shield.
+        if (CanBeFired && isSwitchedOn)
+        {
+            // Same values as the other beam shields, with a red shield colour.
+            unit.ApplyShield(2f, 2f, Unit.ShieldColor.Red);
+        }
+    }
+}
