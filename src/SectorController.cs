@@ -10,5 +10,17 @@ public class SectorController
 		// For example, sector 2, sub 3 gives 5006. Swapped pairs give equal seeds.
 		return sectorId*1000+subSector*1000+overWrite+sectorId+subSector;
 	}
+
+	public int sectorId;
+	public int overWrite = 1;
+	public int story_PreBoss = -1;
+
+	public void DeployPreBossStory()
+	{
+		if (story_PreBoss != -1)
+		{
+			UIController.popupPanel.DeployStory(new Story(story_PreBoss));
+		}
+	}
 	
 }

@@ -249,7 +249,7 @@ public class WaveController
 
 	public static void ResetAndStart()
 	{
-		if (type == Type.BrutalRock && type == Type.BrutalMine && type == Type.Platform)
+		if (type == Type.BrutalRock || type == Type.BrutalMine || type == Type.Platform)
 		{
 			ProfileController.allyStandby = false;
 		}

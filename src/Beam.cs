@@ -1,0 +1,7 @@
+public class Beam : KJBehavior
+{
+	public void TerminateBeam()
+	{
+		Deactivate();
+	}
+}

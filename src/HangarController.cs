@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HangarController : MonoBehaviour
+{
+	public static HangarController Singleton { get; private set; }
+
+	// The kind of item ItemPanel lists.
+	public ItemBasic.Type currentItemType;
+
+	private void Awake()
+	{
+		Singleton = this;
+	}
+}

@@ -1,0 +1,5 @@
+public class ItemShip : ItemBasic
+{
+	public string shipClip, shipType, weaponName;
+	public Stats baseStats;
+}

@@ -1,0 +1,4 @@
+// The glowing kind of bar; SetProgress is all its callers use.
+public class KJBarGlow : KJBar
+{
+}

@@ -1,0 +1,4 @@
+public static class KJParticleGraphic
+{
+	public enum Type { Cloud, Spark }
+}

@@ -1,0 +1,32 @@
+// Stands in for Unity Ads (ad service, not rebuilt): no ad is ever ready and a show ends as failed.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult { Failed, Skipped, Finished }
+
+	public class ShowOptions
+	{
+		public Action<ShowResult> resultCallback;
+	}
+
+	public static class Advertisement
+	{
+		public static bool isInitialized { get; private set; }
+
+		public static void Initialize(string gameId)
+		{
+			isInitialized = true;
+		}
+
+		public static bool IsReady(string placementId = null)
+		{
+			return false;
+		}
+
+		public static void Show(string placementId, ShowOptions options)
+		{
+			options?.resultCallback?.Invoke(ShowResult.Failed);
+		}
+	}
+}
