@@ -6,8 +6,10 @@ public class IAPPanel : MonoBehaviour
 {
 	public BlitzButton[] buttons;
 
+	// The popup leaves this panel hidden: Deploy shows it.
 	public void Deploy()
 	{
+		gameObject.SetActive(true);
 		for (int i = 0; i < buttons.Length; i++)
 		{
 			BlitzButton button = buttons[i];

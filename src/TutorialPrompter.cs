@@ -9,9 +9,10 @@ public class TutorialPrompter : MonoBehaviour
 	public Color glowColor = new Color(1f, 1f, 0.5f, 1f);
 	public TutorialTapHere tapHere;
 
+	// Only a shown target can be pointed at (the upgrade button is hidden in other popups).
 	public void DeployTutorial()
 	{
-		if (TutorialData.CheckTutorial(tutorialId))
+		if (target.activeInHierarchy && TutorialData.CheckTutorial(tutorialId))
 		{
 			TutorialData.Deploy(tutorialId, ShowPointer);
 		}
