@@ -65,10 +65,20 @@ static class Program
 				if (panel == null)
 					Console.WriteLine("no draggable panel");
 				else
-					panel.MoveRelative(new Vector3(0f, Num(arg), 0f));
+				{
+					// As a finger drags: 10 units a frame at most.
+					int steps = (int)Math.Ceiling(Math.Abs(Num(arg)) / 10f);
+					for (int i = 0; i < steps; i++)
+					{
+						panel.MoveRelative(new Vector3(0f, Num(arg) / steps, 0f));
+						Run(1f / 60f);
+					}
+				}
 				break;
 			case "tap":
-				Transform t = Active<Transform>().FirstOrDefault(x => x.name == arg);
+				// NAME#N taps the N-th (from 0) active object of that name, as list plates share one.
+				string[] nn = arg.Split('#');
+				Transform t = Active<Transform>().Where(x => x.name == nn[0]).Skip(nn.Length > 1 ? int.Parse(nn[1]) : 0).FirstOrDefault();
 				if (t == null)
 					Console.WriteLine("nothing active named " + arg);
 				else
@@ -86,7 +96,8 @@ static class Program
 							g.SendMessage(input);
 				break;
 		}
-		return 1f;
+		// A second and a little more: a new scene's shutter takes about 1.07 s to open.
+		return 1.2f;
 	}
 
 	static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
@@ -113,14 +124,19 @@ static class Program
 			Active<Rock>().Count(), Active<Platform>().Count(), s.lifePoints, s.lifePointsMax, ProfileController.Gems));
 	}
 
-	// The object's labels' texts and its sprites' names.
+	// The object's labels' texts, its sprites' names, its bars' fills, its emitters' counts, the
+	// tutorial's pointer and the backgrounds' places.
 	static string Texts(GameObject g)
 	{
 		if (!g.activeInHierarchy)
 			return "";
 		IEnumerable<string> texts = g.GetComponents<UILabel>().Where(l => !string.IsNullOrEmpty(l.text)).Select(l => " \"" + l.text.Replace("\n", " / ") + "\"");
 		IEnumerable<string> sprites = g.GetComponents<UISprite>().Where(s => !string.IsNullOrEmpty(s.spriteName)).Select(s => " [" + s.spriteName + "]");
-		return string.Concat(texts.Concat(sprites));
+		IEnumerable<string> bars = g.GetComponents<KJBar>().Select(b => " fill " + b.mainBar.transform.localScale.x.ToString("0.###", CultureInfo.InvariantCulture));
+		IEnumerable<string> emitters = g.GetComponents<KJEmitter>().Where(e => e.isEmitting).Select(e => " emitting at " + e.transform.position + ", " + e.emittedCount + " so far");
+		IEnumerable<string> pointers = g.GetComponents<TutorialTapHere>().Select(t => " pointing, at y " + t.transform.localPosition.y.ToString("0", CultureInfo.InvariantCulture) + ", scale " + t.transform.localScale.x.ToString("0", CultureInfo.InvariantCulture));
+		IEnumerable<string> movers = g.GetComponents<KJBehavior>().Where(b => b is ScrollingBG || b is ScrollingBigBG).Select(b => " at " + b.transform.position);
+		return string.Concat(texts.Concat(sprites).Concat(bars).Concat(emitters).Concat(pointers).Concat(movers));
 	}
 
 	// The level, the popup, then one line an object that shows a text or a sprite.
@@ -142,6 +158,9 @@ static class Program
 			if (line != "")
 				Console.WriteLine("  " + (up != null && up.parent != null ? up.name + "/" : "") + g.name + ":" + line);
 		}
+		// The shutter's top panel: closed at 150, open at 436.
+		foreach (Shutter s in Active<Shutter>())
+			Console.WriteLine("  shutter: top at " + s.topPanel.transform.localPosition.y.ToString("0", CultureInfo.InvariantCulture) + (InputController.IsLocked ? ", input locked" : ""));
 		string methods = string.Join(" ", Active<BlitzButton>().Select(b => b.methodName).Concat(Active<ButtonFlashBehavior>().Select(b => b.methodName)).Where(m => !string.IsNullOrEmpty(m)).Distinct());
 		if (methods != "")
 			Console.WriteLine("  buttons: " + methods);

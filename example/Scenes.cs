@@ -43,19 +43,28 @@ public static class Scenes
 				Make(r, "Splash", typeof(SplashParticle));
 				break;
 			case 1:
-				Make(r, "Game", typeof(GameController));
+				Button(Make(r, "Game", typeof(GameController)).transform, "pauseButton", "OnPause");
+				PopupPanel pp = r.GetComponentInChildren<PopupPanel>();
+				pp.pausePanel = Make(pp.transform, "pausePanel");
+				Button(pp.pausePanel.transform, "exitButton", "OnExitToMenu");
 				Make(r, "Effects", typeof(EffectController));
 				Make(r, "BG", typeof(ScrollingBG));
 				Make(r, "BigBG", typeof(ScrollingBigBG));
 				break;
 			case 2:
-				Make(r, "Hangar", typeof(HangarController));
+				HangarController hc = Add<HangarController>(r, "Hangar");
 				Make(r, "Hearts", typeof(HeartPanel));
-				ItemPanel items = Add<ItemPanel>(r, "ItemPanel", typeof(UIDraggablePanel));
+				ItemPanel items = hc.itemPanel = Add<ItemPanel>(r, "ItemPanel", typeof(UIDraggablePanel));
 				items.itemPlatePrefab = Prefab<ItemButton>().gameObject;
 				items.currentItemPlate = Prefab<ItemButton>().gameObject;
 				break;
 			case 3:
+				// Started here, a saved profile with a social id is logged in, as the larger game's start leaves it.
+				if (SocialController.id == null && ProfileController.SocialId != "")
+				{
+					SocialController.id = ProfileController.SocialId;
+					SocialController.isLoggedIn = true;
+				}
 				ItemMenuController im = Add<ItemMenuController>(r, "ItemMenu");
 				im.currentPanel = im.inventoryPanel = Make(im.transform, "inventoryPanel", typeof(InventoryPanel));
 				Make(im.inventoryPanel.transform, "itemGrid", typeof(ItemGrid));
@@ -77,6 +86,8 @@ public static class Scenes
 				Make(r, "Login", typeof(LoginSceneController));
 				break;
 			case 9:
+				// Started here, the saved profile's id is the one the larger game's start logs in with.
+				SocialController.id = SocialController.id ?? ProfileController.SocialId;
 				SocialMenuController so = Add<SocialMenuController>(r, "Social");
 				so.inboxButton = Button(so, "inboxButton", "GoToInbox");
 				so.connectFacebookButton = Button(so, "connectFacebookButton", "ConnectWithFB");
@@ -138,7 +149,11 @@ public static class Scenes
 			else if (c is UIDragPanelContents d)
 				Drop(ref d.draggablePanel);
 			else if (c is TutorialPrompter t)
+			{
+				// The pointer shows only once deployed.
 				t.target.SetActive(false);
+				t.tapHere.gameObject.SetActive(false);
+			}
 			else if (c is UIController u)
 			{
 				u.enemyBar.gameObject.SetActive(false);

@@ -34,7 +34,10 @@ public class BlitzButton : MonoBehaviour
 
 	public void SetOptions()
 	{
-		label.text = text;
+		if (text != null)
+		{
+			label.text = text;
+		}
 		if (priceLabel != null)
 		{
 			string currency = isCoreCurrency ? " Cores" : (isSoftCurrency ? " Gems" : " Credits");

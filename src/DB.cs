@@ -71,8 +71,6 @@ public class DB : MonoBehaviour
 				if (r == null)
 					return false;
 				ProfileController.Rival = DataController.RivalFromJson(r.displayName, r.id, r.data);
-				// FriendProfileController looks the rival up again among the known friends.
-				SocialController.friendItem = null;
 				return true;
 			case "AddFriend":
 				return s.AddFriendRequest(me, other) && FillFriendLists(s);

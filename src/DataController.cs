@@ -77,9 +77,10 @@ public static class DataController
 	static ProfileController Parse(string json)
 	{
 		ProfileController p = string.IsNullOrEmpty(json) ? new ProfileController() : JsonSerializer.Deserialize<ProfileController>(json, options);
+		// A missing item stays a null entry: the inventory shows its slot empty.
 		foreach (ItemBasic item in p.equipList)
 		{
-			item.Calibrate();
+			item?.Calibrate();
 		}
 		foreach (ItemBasic item in p.inventoryList)
 		{

@@ -292,7 +292,7 @@ public class FriendListPanel : MonoBehaviour
 		FriendButton itemLast = itemButtonList[itemButtonList.Count - 1];
 		
 		// Stops recycling once the last plate already shows the final item.
-		if (itemLast.itemId == proxyList.Count - 1)
+		if (itemLast.itemId >= proxyList.Count - 1)
 		{
 			return;
 		}

@@ -122,6 +122,12 @@ public class GameController : MonoBehaviour
 		MenuController.LoadToScene(SceneId.Hangar);
 	}
 
+	// The battle's pause button: the pause panel, whose exit leaves the battle.
+	private void OnPause()
+	{
+		UIController.popupPanel.Deploy(PopupPanel.Type.Pause);
+	}
+
 	public void SpawnAlly()
 	{
 		AllyUnit = KJActivePool.GetNewOf<HumanUnit>("AllyUnit");

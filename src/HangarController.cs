@@ -6,9 +6,15 @@ public class HangarController : MonoBehaviour
 
 	// The kind of item ItemPanel lists.
 	public ItemBasic.Type currentItemType;
+	public ItemPanel itemPanel;
 
 	private void Awake()
 	{
 		Singleton = this;
+	}
+
+	private void Start()
+	{
+		itemPanel.Refresh();
 	}
 }

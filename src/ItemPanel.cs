@@ -117,8 +117,10 @@ public class ItemPanel : MonoBehaviour
 		switch (HangarController.Singleton.currentItemType)
 		{
 			case ItemBasic.Type.Ship:
+			itemList.AddRange(ItemPattern.ShipList);
 			break;
 			case ItemBasic.Type.Module:
+			itemList.AddRange(ProfileController.Singleton.inventoryList);
 			break;
 		}
 
@@ -153,7 +155,7 @@ public class ItemPanel : MonoBehaviour
 		ItemButton itemFirst = itemButtonList[1];
 		ItemButton itemLast = itemButtonList[itemButtonList.Count - 1];
 		
-		if (itemLast.itemId == proxyList.Count - 1)
+		if (itemLast.itemId >= proxyList.Count - 1)
 		{
 			return;
 		}

@@ -16,7 +16,7 @@ public class KJBar : KJBehavior {
 	float mainProgress = 1.0f;
 
 	void Update() {
-		
+		CalibrateBarSize();
 	}
 
 	void ChangeBar() {

@@ -12,7 +12,8 @@ public static class MenuController
 		shutter = current;
 	}
 
-	// Closes the scene's shutter first; the level loads once it is closed.
+	// Closes the scene's shutter first; the level loads once it is closed, and the next scene's
+	// shutter unlocks the controls when it has opened.
 	public static void LoadToScene(int scene)
 	{
 		nextScene = scene;
@@ -22,22 +23,18 @@ public static class MenuController
 		}
 		else
 		{
+			// No shutter will open: a popup of the old scene never finishes, so its pause and
+			// locks end here.
 			isShutterClosed = false;
-			Load();
+			InputController.UnlockControls();
+			KJTime.Resume();
+			Application.LoadLevel(nextScene);
 		}
 	}
 
 	public static void OnShutterClosed()
 	{
 		isShutterClosed = true;
-		Load();
-	}
-
-	// A popup or shutter of the old scene never finishes, so its pause and locks end here.
-	private static void Load()
-	{
-		InputController.UnlockControls();
-		KJTime.Resume();
 		Application.LoadLevel(nextScene);
 	}
 }

@@ -112,6 +112,10 @@ public class ProfileController
 		Stats stats = ItemPattern.ShipList[shipId].baseStats.Clone();
 		foreach (ItemBasic item in items)
 		{
+			if (item == null)
+			{
+				continue;
+			}
 			stats.damage += item.DamageFinal;
 			stats.armor += item.ArmorFinal;
 			stats.life += item.LifeFinal;

@@ -169,7 +169,7 @@ public class ShipPanel : MonoBehaviour
 		
 		// Stop once the second-last plate shows the second-last ship, since the last ship is held
 		// by the fixed last plate.
-		if (switchPoint.itemId == proxyList.Count - 2)
+		if (switchPoint.itemId >= proxyList.Count - 2)
 			return;
 		
 		if (platePoint.transform.localPosition.y - uiPanel.clipRange.y > topCutOff)

@@ -69,6 +69,8 @@ public class Shutter : KJBehavior {
 			// Stopping the running tween first keeps two ValueTo tweens from fighting over the
 			// panel positions.
 			iTween.Stop(gameObject);
+			// A close during the opening: its OnOpened would drop OnClosed and hide the shutter.
+			RemoveTimerOrFlash(OnOpened);
 			
 			topOrigin = topPanel.transform.localPosition.y;
 			botOrigin = bottomPanel.transform.localPosition.y;

@@ -1,7 +1,7 @@
 // Stands in for the game's server (not rebuilt): accounts and friend relations kept in memory.
 // GAME_SERVER_FILE, when set, names a JSON file loaded on first use:
 // {"accounts":[{"id":"a","name":"Ann","data":"{...profile JSON...}"}],
-//  "friends":[["a","b"]], "requests":[{"from":"a","to":"c"}]}
+//  "friends":[["a","b"]], "requests":[{"from":"a","to":"c"}], "reachable":false}
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +38,8 @@ namespace GameServer
 				return;
 			JsonElement root = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
 			JsonElement e;
+			if (root.TryGetProperty("reachable", out e))
+				Reachable = e.GetBoolean();
 			if (root.TryGetProperty("accounts", out e))
 			{
 				foreach (JsonElement a in e.EnumerateArray())

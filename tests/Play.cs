@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +12,7 @@ static class Play
 	{
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.seed = 1;
 		DataController.ProfileFromJson("");
 	}
 
@@ -19,5 +22,27 @@ static class Play
 		item.Calibrate();
 		ProfileController.Singleton.equipList.Add(item);
 		return item;
+	}
+
+	public static IEnumerable<T> All<T>() => Host.AllObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
+
+	// Loads a scene as MenuController does, through the example's scene builder.
+	public static void Open(int scene)
+	{
+		Application.LoadLevelHook = Scenes.Load;
+		Application.LoadLevel(scene);
+		Host.RunSeconds(1.5f);
+	}
+
+	// Through the shown button that sends it, else to every object, as the example does.
+	public static void Do(string method)
+	{
+		BlitzButton b = All<BlitzButton>().FirstOrDefault(x => x.methodName == method);
+		if (b != null)
+			b.SendMessage("OnClick");
+		else
+			foreach (GameObject g in All<Transform>().Select(t => t.gameObject).ToList())
+				g.SendMessage(method);
+		Host.RunSeconds(1.5f);
 	}
 }
