@@ -15,7 +15,6 @@ namespace KJEngine.Carbon
 			EliteShield
 		}
 
-		public Type type;
 		public float power;
 		private float timeLeft;
 		private Unit unit;
@@ -27,7 +26,6 @@ namespace KJEngine.Carbon
 
 		public void Deploy(Type type, Unit unit)
 		{
-			this.type = type;
 			this.unit = unit;
 			Terminate();
 		}

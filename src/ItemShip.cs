@@ -1,5 +1,5 @@
 public class ItemShip : ItemBasic
 {
-	public string shipClip, shipType, weaponName;
+	public string shipClip, shipType;
 	public Stats baseStats;
 }

@@ -2,12 +2,10 @@ using UnityEngine;
 
 public static class TutorialData
 {
-	public static bool Enabled = true;
-
 	// True while the tutorial is still to show.
 	public static bool CheckTutorial(int id)
 	{
-		return Enabled && PlayerPrefs.GetInt("tutorial_" + id) == 0;
+		return PlayerPrefs.GetInt("tutorial_" + id) == 0;
 	}
 
 	public static void Deploy(int id, KJTime.TimeDelegate onComplete = null)

@@ -14,27 +14,12 @@ namespace UnityEngine
 		internal static List<Object> doomed = new List<Object>();
 		internal static List<Coroutine> routines = new List<Coroutine>();
 		internal static bool inFrame;
-		static bool awaken = true;
 		static Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		public static HashSet<KeyCode> HeldKeys = new HashSet<KeyCode>();
 		public static bool TouchDown;
 		public static Vector3 TouchPosition;
 		public static IEnumerable<GameObject> AllObjects => objects.ToArray();
-
-		// While false, Awake is held back; setting it true wakes every active object not yet woken.
-		public static bool Awaken
-		{
-			get => awaken;
-			set
-			{
-				awaken = value;
-				if (value)
-					foreach (GameObject g in objects.ToArray())
-						foreach (Component c in g.comps.ToArray())
-							Wake(c);
-			}
-		}
 
 		public static void Frame(float dt = 1f / 60f)
 		{
@@ -75,7 +60,6 @@ namespace UnityEngine
 			HeldKeys.Clear();
 			TouchDown = false;
 			TouchPosition = Vector3.zero;
-			awaken = true;
 			inFrame = false;
 			Time.time = Time.deltaTime = 0;
 			Time.frameCount = 0;
@@ -125,7 +109,7 @@ namespace UnityEngine
 
 		internal static void Wake(Component c)
 		{
-			if (!awaken || c.awoken || c.destroyed || !c.go.activeInHierarchy)
+			if (c.awoken || c.destroyed || !c.go.activeInHierarchy)
 				return;
 			c.awoken = true;
 			Call(c, "Awake");
