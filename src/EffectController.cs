@@ -65,20 +65,21 @@ public class EffectController : MonoBehaviour
 
 	public static void HexShieldAt(Vector3 position, Color start, Color end)
 	{
-		if (Singleton == null)
-			return;
-		KJEmitter e = Copy(Singleton.hexShield);
-		e.SetColor(start, end);
-		Burst(e, position, 0.15f);
+		HexShield(position, start, end, 1f, 0.15f);
 	}
 
 	public static void BigHexShieldAt(Vector3 position, Color start, Color end)
+	{
+		HexShield(position, start, end, 2f, 0.2f);
+	}
+
+	private static void HexShield(Vector3 position, Color start, Color end, float scale, float time)
 	{
 		if (Singleton == null)
 			return;
 		KJEmitter e = Copy(Singleton.hexShield);
 		e.SetColor(start, end);
-		e.SetScale(2f);
-		Burst(e, position, 0.2f);
+		e.SetScale(scale);
+		Burst(e, position, time);
 	}
 }

@@ -116,12 +116,6 @@ public static class KJTime
 		}
 	}
 
-	private static void Kill(Timer t)
-	{
-		t.dead = true;
-		T.timers.Remove(t);
-	}
-
 	private static void Run()
 	{
 		float dt = Time.deltaTime;
@@ -135,7 +129,7 @@ public static class KJTime
 			Object o = t.owner as Object;
 			if ((object)o != null && o == null)
 			{
-				Kill(t);
+				Drop(x => x == t);
 				continue;
 			}
 			Component c = t.owner as Component;
@@ -151,7 +145,7 @@ public static class KJTime
 			t.elapsed -= t.interval;
 			if (t.repeats > 0 && --t.repeats == 0)
 			{
-				Kill(t);
+				Drop(x => x == t);
 			}
 			t.call();
 		}

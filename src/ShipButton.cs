@@ -55,18 +55,12 @@ public class ShipButton : MonoBehaviour
 		}
 		else
 		{
-			DeployPopup(PopupPanel.Type.UnlockShip);
+			UIController.ShowItemPopup(PopupPanel.Type.UnlockShip, ship);
 		}
 	}
 
 	private void OnPreview()
 	{
-		DeployPopup(PopupPanel.Type.Preview);
-	}
-
-	private void DeployPopup(PopupPanel.Type type)
-	{
-		UIController.popupPanel.SetItem(ship);
-		UIController.popupPanel.Deploy(type);
+		UIController.ShowItemPopup(PopupPanel.Type.Preview, ship);
 	}
 }

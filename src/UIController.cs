@@ -140,7 +140,7 @@ public class UIController : MonoBehaviour
 		ShowItemPopup(PopupPanel.Type.Upgrade, item);
 	}
 
-	private static void ShowItemPopup(PopupPanel.Type type, ItemBasic item)
+	public static void ShowItemPopup(PopupPanel.Type type, ItemBasic item)
 	{
 		popupPanel.SetItem(item);
 		popupPanel.Deploy(type);
