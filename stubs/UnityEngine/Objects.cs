@@ -130,13 +130,11 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -160,7 +158,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-		public void StopAllCoroutines() => Host.routines.RemoveAll(r => r.owner == this);
 	}
 
 	public sealed class Coroutine
@@ -216,8 +213,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount => kids.Count;
-		public Transform GetChild(int index) => kids[index];
 		public void Translate(Vector3 translation) => localPosition += translation;
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 	}
