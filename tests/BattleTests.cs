@@ -129,7 +129,6 @@ public class BattleTests
 		EnemyUnit r = All<EnemyUnit>().Single();
 		Assert.True(r.isRival && r.isElite);
 		Assert.Equal(ProfileController.Rival.stats.life, r.stats.lifePointsMax);
-		ProfileController.Rival = null;
 	}
 
 	static PopupPanel Tap(string method)
@@ -228,7 +227,6 @@ public class BattleTests
 		Assert.Equal(235, RewardController.gainGemReward(0, 0));
 		ProfileController.GemDouble = true;
 		Assert.Equal(470, RewardController.gainGemReward(0, 0));
-		ProfileController.GemDouble = false;
 	}
 
 	// Mount positions by layout (zero past the last, a throw below 0); turrets fire from their shoot

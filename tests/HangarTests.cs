@@ -17,13 +17,6 @@ public class HangarTests : IDisposable
 	public void Dispose()
 	{
 		Play.Fresh();
-		InputController.UnlockControls();
-		SocialController.isLoggedIn = false;
-		SocialController.id = null;
-		ProfileController.previewMode = false;
-		ProfileController.previewShip = 0;
-		Server.Instance = null;
-		Scenes.Outside = -1;
 	}
 
 	static PopupPanel P => UIController.popupPanel;

@@ -14,6 +14,26 @@ static class Play
 		PlayerPrefs.DeleteAll();
 		UnityEngine.Random.seed = 1;
 		DataController.ProfileFromJson("");
+		InputController.UnlockControls();
+		MenuController.isShutterClosed = false;
+		tk2dCamera.ScreenHeight = 480f;
+		Scenes.Outside = -1;
+		ProfileController.Rival = null;
+		ProfileController.previewMode = ProfileController.allyStandby = ProfileController.GemDouble = ProfileController.hasCollectedCargo = false;
+		ProfileController.previewShip = 0;
+		FriendProfileController.isPostBattle = false;
+		SocialController.id = SocialController.oldID = SocialController.vendorId = SocialController.friendId = null;
+		SocialController.isLoggedIn = false;
+		SocialController.shouldLoadInfo = true;
+		SocialController.FriendListType = SocialController.ListType.Friends;
+		SocialController.friendItem = null;
+		SocialController.friendListConfirmed = new List<FriendItem>();
+		SocialController.friendListRequest = new List<FriendItem>();
+		SocialController.friendListSent = new List<FriendItem>();
+		SocialController.allFacebookFriendList = new List<FriendItem>();
+		SocialController.allAmazonFriendList = new List<FriendItem>();
+		Facebook.Unity.AccessToken.CurrentAccessToken = null;
+		GameServer.Server.Instance = null;
 	}
 
 	public static ItemBasic Equip(int moduleId)

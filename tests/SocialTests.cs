@@ -23,22 +23,6 @@ public class SocialTests : IDisposable
 	public void Dispose()
 	{
 		Play.Fresh();
-		InputController.UnlockControls();
-		SocialController.id = SocialController.oldID = SocialController.vendorId = SocialController.friendId = null;
-		SocialController.isLoggedIn = false;
-		SocialController.shouldLoadInfo = true;
-		SocialController.FriendListType = SocialController.ListType.Friends;
-		SocialController.friendItem = null;
-		SocialController.friendListConfirmed = new List<FriendItem>();
-		SocialController.friendListRequest = new List<FriendItem>();
-		SocialController.friendListSent = new List<FriendItem>();
-		SocialController.allFacebookFriendList = new List<FriendItem>();
-		SocialController.allAmazonFriendList = new List<FriendItem>();
-		ProfileController.Rival = null;
-		FriendProfileController.isPostBattle = ProfileController.hasCollectedCargo = false;
-		AccessToken.CurrentAccessToken = null;
-		Server.Instance = null;
-		Scenes.Outside = -1;
 	}
 
 	static void Serve(string json)

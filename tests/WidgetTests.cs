@@ -14,11 +14,6 @@ public class WidgetTests : IDisposable
 
 	public void Dispose()
 	{
-		MenuController.isShutterClosed = false;
-		InputController.UnlockControls();
-		KJTime.Resume();
-		tk2dCamera.ScreenHeight = 480f;
-		SocialController.friendListConfirmed = new List<FriendItem>();
 		ItemPattern.ShipList.RemoveRange(3, ItemPattern.ShipList.Count - 3);
 		Play.Fresh();
 	}
