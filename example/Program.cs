@@ -54,7 +54,8 @@ static class Program
 				break;
 			case "touch":
 				string[] xy = arg.Split(',');
-				Host.TouchPosition = new Vector3(Num(xy[0]), Num(xy[1]), 0f);
+				// Given in the battle's world units: the pixel under that point now.
+				Host.TouchPosition = Camera.main.WorldToScreenPoint(new Vector3(Num(xy[0]), Num(xy[1]), 0f));
 				Host.TouchDown = true;
 				break;
 			case "release":

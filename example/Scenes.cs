@@ -37,6 +37,12 @@ public static class Scenes
 			Make(r, "UI", typeof(UIController));
 			Make(r, "Popup", typeof(PopupPanel));
 		}
+		// Started at the items or ships, a saved profile with a social id is logged in, as the larger game's start leaves it.
+		if ((id == 3 || id == 5) && SocialController.id == null && ProfileController.SocialId != "")
+		{
+			SocialController.id = ProfileController.SocialId;
+			SocialController.isLoggedIn = true;
+		}
 		switch (id)
 		{
 			case 0:
@@ -59,23 +65,20 @@ public static class Scenes
 				items.currentItemPlate = Prefab<ItemButton>().gameObject;
 				break;
 			case 3:
-				// Started here, a saved profile with a social id is logged in, as the larger game's start leaves it.
-				if (SocialController.id == null && ProfileController.SocialId != "")
-				{
-					SocialController.id = ProfileController.SocialId;
-					SocialController.isLoggedIn = true;
-				}
 				ItemMenuController im = Add<ItemMenuController>(r, "ItemMenu");
 				im.currentPanel = im.inventoryPanel = Make(im.transform, "inventoryPanel", typeof(InventoryPanel));
 				Make(im.inventoryPanel.transform, "itemGrid", typeof(ItemGrid));
 				im.previewPanel = Make(im.transform, "previewPanel", typeof(PreviewPanel));
 				im.previewPanel.SetActive(false);
+				foreach (string m in new[] { "ClickEquip", "ClickSell", "ClickUpgrade", "ClickBuy", "GoBackToInventory" })
+					Button(im.previewPanel.transform, m, m);
 				break;
 			case 5:
 				ShipMenuController sm = Add<ShipMenuController>(r, "ShipMenu");
 				sm.shipPanel = Add<ShipPanel>(sm.transform, "shipPanel", typeof(UIDraggablePanel));
 				sm.currentPanel = sm.shipPanel.gameObject;
 				sm.shipPanel.itemPlatePrefab = Prefab<ShipButton>().gameObject;
+				Button(sm.shipPanel.itemPlatePrefab.transform, "previewButton", "OnPreview");
 				break;
 			case 6:
 				MapMenuController mm = Add<MapMenuController>(r, "MapMenu");

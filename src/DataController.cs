@@ -14,19 +14,33 @@ public static class DataController
 	}
 
 	// The callbacks come from the server's answer when logged in, else onSuccess at once.
+	// A failed server save writes the local copy again once onFail has rolled the profile back.
 	public static void SaveAllData(bool force = false, KJTime.TimeDelegate onSuccess = null, KJTime.TimeDelegate onFail = null)
 	{
-		string json = ProfileToJson();
-		PlayerPrefs.SetString(ProfileKey, json);
-		PlayerPrefs.Save();
+		string json = SaveLocal();
 		if (SocialController.isLoggedIn)
 		{
-			DB.Singleton.CallDatabase("SaveData", onSuccess, onFail, json);
+			DB.Singleton.CallDatabase("SaveData", onSuccess, delegate
+			{
+				if (onFail != null)
+				{
+					onFail();
+				}
+				SaveLocal();
+			}, json);
 		}
 		else if (onSuccess != null)
 		{
 			onSuccess();
 		}
+	}
+
+	static string SaveLocal()
+	{
+		string json = ProfileToJson();
+		PlayerPrefs.SetString(ProfileKey, json);
+		PlayerPrefs.Save();
+		return json;
 	}
 
 	// Loads what the last server login brought, else the local copy; the account's identity,
@@ -77,7 +91,8 @@ public static class DataController
 	static ProfileController Parse(string json)
 	{
 		ProfileController p = string.IsNullOrEmpty(json) ? new ProfileController() : JsonSerializer.Deserialize<ProfileController>(json, options);
-		// A missing item stays a null entry: the inventory shows its slot empty.
+		// A missing equipped item stays a null entry: the inventory shows its slot empty.
+		p.inventoryList.RemoveAll(item => item == null);
 		foreach (ItemBasic item in p.equipList)
 		{
 			item?.Calibrate();

@@ -25,10 +25,11 @@ public class EnemyUnit : Unit
 	{
 		RivalProfile rival = ProfileController.Rival;
 		Begin(new Vector2(Random.Range(-150, 150), 300f), rival.stats.Clone(), WeaponPattern.Player, EnemyPattern.Standard.speed, true, true);
+		isSocial = true;
 		GetComponent<tk2dSpriteAnimator>().Play(ItemPattern.ShipList[rival.shipId].shipClip);
 		AddModule(1, WaveController.Level, 1f);
 		foreach (ItemBasic item in rival.equipList)
-			if (item.moduleId != 0)
+			if (item != null && item.moduleId != 0)
 				AddModule(item.moduleId, item.level, item.modulePower);
 		StartShooting();
 	}
@@ -64,7 +65,7 @@ public class EnemyUnit : Unit
 		stats.lifePoints = stats.lifePointsMax = stats.life;
 		this.isElite = isElite;
 		this.isRival = isRival;
-		isSectorBoss = false;
+		isSectorBoss = isSocial = false;
 		cruiseSpeed = this.speed = speed;
 		if (weapon == null)
 			weapon = gameObject.AddComponent<Weapon>();
@@ -72,6 +73,8 @@ public class EnemyUnit : Unit
 		weapon.Deploy(this);
 		SetTargetDirection(Mathf.PI, true);
 		allActive.Add(this);
+		if (isElite)
+			UpdateEliteBar();
 		WaveController.allEnemy++;
 		AddTimer(RunUnit, 0, 0);
 	}
@@ -121,7 +124,7 @@ public class EnemyUnit : Unit
 		}
 		WaveController.allEnemyDie++;
 		base.Explode();
-		if (isSectorBoss)
+		if (isSectorBoss || isSocial)
 			GameController.WinGame();
 	}
 

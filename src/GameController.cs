@@ -57,7 +57,7 @@ public class GameController : MonoBehaviour
 			{
 				PlayerUnit.StartShooting();
 			}
-			PlayerUnit.SetTargetPoint(Input.mousePosition);
+			PlayerUnit.SetTargetPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
 		}
 		else if (touching)
 		{

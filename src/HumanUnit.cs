@@ -30,17 +30,16 @@ public class HumanUnit : Unit
 		y = position.y;
 		Deploy();
 		team = Team.Human;
-		ProfileController.CalibrateStats();
-		stats = ProfileController.Singleton.finalStats.Clone();
+		ItemShip ship = ItemPattern.ShipList[ProfileController.previewMode ? ProfileController.previewShip : ProfileController.Singleton.shipId];
+		stats = ProfileController.StatsFor(ship.id, ProfileController.Singleton.equipList);
 		stats.lifePoints = stats.lifePointsMax = stats.life;
 		if (weapon == null)
 			weapon = gameObject.AddComponent<Weapon>();
 		weapon.CopyDataFrom(WeaponPattern.Player);
 		weapon.Deploy(this);
 		foreach (ItemBasic item in ProfileController.Singleton.equipList)
-			if (item.moduleId != 0)
+			if (item != null && item.moduleId != 0)
 				AddModule(item.moduleId, item.level, item.modulePower);
-		ItemShip ship = ItemPattern.ShipList[ProfileController.previewMode ? ProfileController.previewShip : ProfileController.Singleton.shipId];
 		if (ship.moduleId != 0)
 			AddModule(ship.moduleId, ship.level, ship.modulePower);
 		GetComponent<tk2dSpriteAnimator>().Play(ship.shipClip);

@@ -5,21 +5,14 @@ using UnityEngine;
 public class ItemGrid : MonoBehaviour
 {
 	public ItemSlot[] slots;
-	public int page;
 
 	public void Refresh(int page)
 	{
-		this.page = page;
 		List<ItemBasic> list = ProfileController.Singleton.inventoryList;
 		for (int i = 0; i < slots.Length; i++)
 		{
 			int n = page * slots.Length + i;
 			slots[i].Deploy(n < list.Count ? list[n] : null);
 		}
-	}
-
-	private void OnNextPage()
-	{
-		Refresh((page + 1) % InventoryPanel.pageMax);
 	}
 }

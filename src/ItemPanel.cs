@@ -117,7 +117,8 @@ public class ItemPanel : MonoBehaviour
 		switch (HangarController.Singleton.currentItemType)
 		{
 			case ItemBasic.Type.Ship:
-			itemList.AddRange(ItemPattern.ShipList);
+			itemList.Add(ItemPattern.ShipList[ProfileController.Singleton.shipId]);
+			itemList.AddRange(ItemPattern.ShipList.FindAll(ship => ship.id != ProfileController.Singleton.shipId));
 			break;
 			case ItemBasic.Type.Module:
 			itemList.AddRange(ProfileController.Singleton.inventoryList);

@@ -923,6 +923,7 @@ public class PopupPanel : KJBehavior
 			ProfileController.LockShip(this.item.id);
 			UIController.ShowComplexError(new KJTime.TimeDelegate(this.ExecuteUnlockShip), false);
 		}
+		UIController.UpdateCurrency();
 	}
 
 	private void OnUnlockShipSuccess()
@@ -1009,6 +1010,11 @@ public class PopupPanel : KJBehavior
 
 	public void ClosePanel()
 	{
+		// As in Deploy, a type queued during a slide-out counts as the current one.
+		if (this.currentType != this.nextType && this.nextType != PopupPanel.Type.None)
+		{
+			this.currentType = this.nextType;
+		}
 		// Closing an ad offer also leaves for the sector stored by the ad flow.
 		if (this.type == PopupPanel.Type.ViewAd || this.type == PopupPanel.Type.ViewAdSC)
 		{

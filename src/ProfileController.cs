@@ -36,7 +36,7 @@ public class ProfileController
 	public int loadSectorWhenEndAds;
 
 	[JsonInclude]
-	internal int credits = 5, gems = 200, shipParts, hearts = MaxHearts, sectorId = 1, subSector = 1, sectorsUnlocked = 1, helpedFriends, helpedStrangers, nextItemId = 1;
+	internal int credits = 5, gems = 200, shipParts, hearts = MaxHearts, sectorId = 1, subSector = 1, sectorsUnlocked = 1, helpedFriends, helpedStrangers;
 	[JsonInclude]
 	internal long refillMarkedTime;
 	[JsonInclude]
@@ -99,11 +99,6 @@ public class ProfileController
 	public static bool HasEquipSpace
 	{
 		get { return Singleton.equipList.Count < MaxEquip; }
-	}
-
-	public static int NewItemId()
-	{
-		return Singleton.nextItemId++;
 	}
 
 	// A ship's base stats plus the stats of the items on it, with life and energy filled.

@@ -17,10 +17,7 @@ public class SectorController
 
 	public void DeployPreBossStory()
 	{
-		if (story_PreBoss != -1)
-		{
-			UIController.popupPanel.DeployStory(new Story(story_PreBoss));
-		}
+		UIController.popupPanel.DeployStory(new Story(story_PreBoss));
 	}
 	
 }

@@ -45,6 +45,8 @@ public static class SocialController
 
 	public static void BeginChallenge()
 	{
+		if (ProfileController.Rival == null)
+			return;
 		ProfileController.Singleton.isFightingRival = true;
 		MenuController.LoadToScene(1);
 	}

@@ -601,22 +601,27 @@ public class Unit : Entity
         //Boss Bar updates
         if (isElite)
 		{
-			float averageHealthPercent = 0;
-			int eliteCount = 0;
-			float countHealth = 0;
-			foreach (Unit actor in EnemyUnit.allActive)
-			{
-				if (actor.isElite)
-				{
-					averageHealthPercent += actor.stats.LifePercent;
-					countHealth += actor.stats.lifePoints;
-					eliteCount += 1;
-				}
-			}
-			// The boss bar shows the average life percent and the summed life of every active
-			// elite.
-			UIController.UpdateBossBar(averageHealthPercent / eliteCount, countHealth.ToString("F0"));
+			UpdateEliteBar();
 		}
+	}
+
+	public static void UpdateEliteBar()
+	{
+		float averageHealthPercent = 0;
+		int eliteCount = 0;
+		float countHealth = 0;
+		foreach (Unit actor in EnemyUnit.allActive)
+		{
+			if (actor.isElite)
+			{
+				averageHealthPercent += actor.stats.LifePercent;
+				countHealth += actor.stats.lifePoints;
+				eliteCount += 1;
+			}
+		}
+		// The boss bar shows the average life percent and the summed life of every active
+		// elite.
+		UIController.UpdateBossBar(averageHealthPercent / eliteCount, countHealth.ToString("F0"));
 	}
 	#endregion
 

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Failed, Finished }
 
 	public class ShowOptions
 	{
@@ -12,13 +12,6 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
-		public static bool isInitialized { get; private set; }
-
-		public static void Initialize(string gameId)
-		{
-			isInitialized = true;
-		}
-
 		public static bool IsReady(string placementId = null)
 		{
 			return false;

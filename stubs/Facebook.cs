@@ -6,7 +6,7 @@ namespace Facebook.Unity
 {
 	public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-	public enum HttpMethod { GET, POST }
+	public enum HttpMethod { GET }
 
 	public interface IResult
 	{

@@ -1,9 +1,6 @@
 // Stands in for Anti-Cheat Toolkit's ObscuredTypes (CodeStage): holds the value as given, encrypting nothing.
-using System;
-
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-	[Serializable]
 	public struct ObscuredInt
 	{
 		int value;
@@ -21,16 +18,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator int(ObscuredInt value)
 		{
 			return value.value;
-		}
-
-		public override bool Equals(object obj)
-		{
-			return obj is ObscuredInt other && other.value == value;
-		}
-
-		public override int GetHashCode()
-		{
-			return value.GetHashCode();
 		}
 
 		public override string ToString()

@@ -47,17 +47,11 @@ public class tk2dSprite : MonoBehaviour
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-	public string CurrentClip { get; private set; }
-	public bool Playing { get; private set; }
-
 	public void Play(string clip)
 	{
-		CurrentClip = clip;
-		Playing = true;
 	}
 
 	public void Stop()
 	{
-		Playing = false;
 	}
 }

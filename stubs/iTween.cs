@@ -6,7 +6,7 @@ using UnityEngine;
 // One component a tween, on the tweened object: it steps only while that object is active.
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { easeInBack, easeOutBack, easeInOutCirc, easeOutCirc, linear }
+	public enum EaseType { easeInBack, easeOutBack, easeInOutCirc, easeOutCirc }
 
 	float from, to, time, elapsed;
 	EaseType ease;

@@ -9,11 +9,13 @@ public class BattleTests
 {
 	static UIController UI => All<UIController>().First();
 
-	// A fresh profile at the sector with the modules equipped, the battle scene built and started.
-	internal static HumanUnit Battle(int sector, int sub, params int[] modules)
+	// A fresh profile at the sector with the modules equipped (and the ally on standby if ally), the
+	// battle scene built and started.
+	internal static HumanUnit Battle(int sector, int sub, bool ally = false, params int[] modules)
 	{
 		Play.Fresh();
 		Random.seed = 1;
+		ProfileController.allyStandby = ally;
 		ProfileController.SectorId = ProfileController.SectorsUnlocked = sector;
 		ProfileController.SubSector = sub;
 		foreach (int id in modules)
@@ -32,7 +34,7 @@ public class BattleTests
 		for (int f = 0; f < 9000 && Application.loadedLevel == 0; f++)
 		{
 			EnemyUnit t = All<EnemyUnit>().Where(e => e.y > -100 && e.y < 300).OrderBy(e => e.isElite ? 0 : 1).ThenBy(e => e.y).FirstOrDefault();
-			Host.TouchPosition = new Vector3(t != null ? t.x : 0f, -150f);
+			Host.TouchPosition = Camera.main.WorldToScreenPoint(new Vector3(t != null ? t.x : 0f, -150f));
 			watch();
 			Host.Frame();
 		}
@@ -82,10 +84,8 @@ public class BattleTests
 	[InlineData(5, W.Type.Platform, 76)]
 	public void HazardStageHasNoAllyHurtsAndEndsOnItsClock(int sector, W.Type type, int end)
 	{
-		ProfileController.allyStandby = true;
-		HumanUnit p = Battle(sector, 3);
+		HumanUnit p = Battle(sector, 3, true);
 		bool standby = ProfileController.allyStandby;
-		ProfileController.allyStandby = false;
 		p.stats.armor = 1e5f;
 		Host.RunSeconds(end - 1f);
 		Assert.Equal(type, W.type);
@@ -189,7 +189,8 @@ public class BattleTests
 		W.Calibrate();
 		Assert.Equal(type, W.type);
 		Assert.Equal(type == W.Type.Platform ? 12 : 0, All<PlatformWall>().Count());
-		Assert.Equal(5006, SectorController.GetSeedForLevelSector(2, 3));
+		if (sector == 2)
+			Assert.Equal(5006, SectorController.GetSeedForLevelSector(2, 3));
 	}
 
 	// The first rock and mine come after the gaps SetSpawnTimers gives for the type and Level.

@@ -21,17 +21,10 @@ public class CombatTests
 		return before - unit.stats.lifePoints;
 	}
 
-	[Fact]
-	public void BeamShieldModuleBlocksAHitOnceShootingStarts()
-	{
-		Assert.Equal(0f, LifeLostToHit(2));
-		Assert.True(LifeLostToHit(0) > 0f);
-	}
-
 	// A battle with no waves: sector 1's first sub-sector without its wave timer.
 	static HumanUnit Quiet(params int[] modules)
 	{
-		HumanUnit p = Battle(1, 1, modules);
+		HumanUnit p = Battle(1, 1, false, modules);
 		KJTime.Remove(WaveController.Run);
 		return p;
 	}
@@ -128,8 +121,9 @@ public class CombatTests
 	[Fact]
 	public void ModulesShieldFireOnCooldownAndSaveTheShip()
 	{
-		foreach (int id in new[] { 3, 4, 5, 6, 7, 8 })
+		foreach (int id in new[] { 2, 3, 4, 5, 6, 7, 8 })
 			Assert.Equal(0f, LifeLostToHit(id));
+		Assert.True(LifeLostToHit(0) > 0f);
 		HumanUnit p = Quiet(9, 11);
 		EnemyUnit e = Enemy(0f, 120f), r = Enemy(-200f, 250f);
 		e.stats.lifePoints = r.stats.lifePoints = 1000f;
@@ -149,7 +143,7 @@ public class CombatTests
 		Host.RunSeconds(1f);
 		Assert.InRange(e.stats.lifePoints, 800f, missiles - 20f);
 		Assert.InRange(missiles, 900f, 990f);
-		ProfileController.Singleton.shipId = 2;
+		ProfileController.EquipShip(ItemPattern.ShipList[2]);
 		p.Revive();
 		Assert.Equal(ProfileController.Singleton.finalStats.life * 1.1f, p.stats.lifePointsMax, 3);
 		p.TakeDamage(1e6f);

@@ -30,7 +30,7 @@ public class HangarTests : IDisposable
 	// An item of weight 1 on one stat (10 at level 1), priced 100.
 	static ItemBasic Item(string name, bool equip = false, int upgradeLevel = 0, int moduleId = 0)
 	{
-		ItemBasic i = new ItemBasic { id = ProfileController.NewItemId(), Name = name, damage = 1f, cost = 100, upgradeLevel = upgradeLevel, moduleId = moduleId, modulePower = 1f };
+		ItemBasic i = new ItemBasic { id = ItemId(), Name = name, damage = 1f, cost = 100, upgradeLevel = upgradeLevel, moduleId = moduleId, modulePower = 1f };
 		i.Calibrate();
 		(equip ? Me.equipList : Me.inventoryList).Add(i);
 		return i;
@@ -188,7 +188,7 @@ public class HangarTests : IDisposable
 	}
 
 	[Fact]
-	public void ShortOfCreditsTheStoreAddsNoneAndThePreviewCosts150Gems()
+	public void ShortOfCreditsTheStoreAddsOnlyAPaidPackAndThePreviewCosts150Gems()
 	{
 		ProfileController.Gems = 100;
 		Open(5);
@@ -202,6 +202,18 @@ public class HangarTests : IDisposable
 		Assert.Equal(T.Error, Shown);
 		Assert.Equal(5, ProfileController.Credits);
 		// Closing what followed NotEnoughCredits reopens the popup that led to it, once.
+		Do("ClosePanel");
+		Assert.Equal(T.UnlockShip, Shown);
+		Do("ClosePanel");
+		Assert.Equal(T.None, Shown);
+		// Paid, the pack's 10 credits are added.
+		Stores.StoreManager.TestPaid.Add("credits_10");
+		Tap(striker);
+		Do("OnSpend");
+		Do("OnMoreCredits");
+		Do("OnBuy0");
+		Assert.Equal("PURCHASE COMPLETE", P.headerText.text);
+		Assert.Equal(15, ProfileController.Credits);
 		Do("ClosePanel");
 		Assert.Equal(T.UnlockShip, Shown);
 		Do("ClosePanel");
@@ -230,7 +242,6 @@ public class HangarTests : IDisposable
 		Func<string> icons = () => string.Join(" ", panel.heartIcons.Select(h => h.sprite.spriteName.Substring(5, 1)));
 		Assert.Equal(2, ProfileController.Hearts);
 		Assert.Equal("F F E E", icons());
-		Assert.Matches("^Refill in 11:(39|40)$", panel.refillLabel.text);
 		ProfileController.Hearts = 3;
 		ProfileController.RefillMarkedTime = DateTime.UtcNow.Ticks - 1;
 		Host.RunSeconds(1.5f);

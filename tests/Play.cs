@@ -8,8 +8,11 @@ using Xunit;
 // Puts the engine and the game's statics back to a fresh start before each test.
 static class Play
 {
+	static int itemIds;
+
 	public static void Fresh()
 	{
+		itemIds = 0;
 		Host.Reset();
 		PlayerPrefs.DeleteAll();
 		UnityEngine.Random.seed = 1;
@@ -34,11 +37,15 @@ static class Play
 		SocialController.allAmazonFriendList = new List<FriendItem>();
 		Facebook.Unity.AccessToken.CurrentAccessToken = null;
 		GameServer.Server.Instance = null;
+		Stores.StoreManager.TestPaid.Clear();
 	}
+
+	// A new item id, unique since the last Fresh.
+	public static int ItemId() => ++itemIds;
 
 	public static ItemBasic Equip(int moduleId)
 	{
-		ItemBasic item = new ItemBasic { id = ProfileController.NewItemId(), moduleId = moduleId, modulePower = 1f, damage = 1f, life = 1f };
+		ItemBasic item = new ItemBasic { id = ItemId(), moduleId = moduleId, modulePower = 1f, damage = 1f, life = 1f };
 		item.Calibrate();
 		ProfileController.Singleton.equipList.Add(item);
 		return item;

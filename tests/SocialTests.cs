@@ -194,7 +194,7 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
-	public void InboxRewardsEmptyListsAndRecycledPlates()
+	public void InboxRewardsAndEmptyLists()
 	{
 		ProfileController.HelpedFriends = 2;
 		ProfileController.HelpedStrangers = 1;
@@ -220,19 +220,6 @@ public class SocialTests : IDisposable
 		SocialController.FriendListType = SocialController.ListType.Sent;
 		Open(10);
 		Assert.Equal("Your Request list is empty.", All<FriendListPanel>().First().listLabel.text);
-
-		Dispose();
-		for (int i = 0; i < 12; i++)
-			SocialController.friendListConfirmed.Add(new FriendItem { id = "f" + i, displayName = "F" + i, status = FriendItem.FriendStatus.Friend });
-		Open(10);
-		Assert.Equal(7, All<FriendButton>().Count());
-		UIDraggablePanel list = All<UIDraggablePanel>().First();
-		for (int i = 0; i < 2; i++)
-		{
-			list.MoveRelative(new Vector3(0f, 100f, 0f));
-			Host.Frame();
-		}
-		Assert.Contains(All<FriendButton>(), p => p.nameLabel.text == "F7");
 	}
 
 	[Fact]

@@ -281,7 +281,7 @@ public class WidgetTests : IDisposable
 	public void HangarItemListRecyclesAndStopsAtTheEnds()
 	{
 		for (int i = 0; i < 12; i++)
-			ProfileController.Singleton.inventoryList.Add(new ItemBasic { id = ProfileController.NewItemId(), Name = "I" + i });
+			ProfileController.Singleton.inventoryList.Add(new ItemBasic { id = ItemId(), Name = "I" + i });
 		Scenes.Build(2);
 		HangarController.Singleton.currentItemType = ItemBasic.Type.Module;
 		Host.Frame();

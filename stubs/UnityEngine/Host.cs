@@ -18,6 +18,7 @@ namespace UnityEngine
 
 		public static HashSet<KeyCode> HeldKeys = new HashSet<KeyCode>();
 		public static bool TouchDown;
+		// The pixel touched (Camera maps pixels to the world).
 		public static Vector3 TouchPosition;
 		public static IEnumerable<GameObject> AllObjects => objects.ToArray();
 
@@ -68,8 +69,8 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.Android;
 		}
 
-		// Gives every null public (or [SerializeField]) GameObject or component field of c a new
-		// child object named after the field, with that component, filled the same way in turn.
+		// Gives every null public GameObject or component field of c a new child object named after
+		// the field, with that component, filled the same way in turn.
 		public static void FillFields(Component c) => Fill(c, new HashSet<Type>());
 
 		static void Fill(Component c, HashSet<Type> path)
@@ -80,7 +81,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(Declared))
 				{
 					Type ft = f.FieldType;
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsInitOnly || f.GetValue(c) != null
+					if (!f.IsPublic || f.IsInitOnly || f.GetValue(c) != null
 						|| ft.IsAbstract || ft != typeof(GameObject) && !typeof(Component).IsAssignableFrom(ft))
 						continue;
 					GameObject g = new GameObject(f.Name);

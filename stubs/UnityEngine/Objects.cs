@@ -217,9 +217,14 @@ namespace UnityEngine
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
 	}
 
+	// Screen pixels from (0, 0) at the bottom left, two to a world unit on a 640 x 960 screen centred
+	// on the camera's position.
 	public class Camera : Behaviour
 	{
 		static Camera mainCamera;
+
+		public Vector3 ScreenToWorldPoint(Vector3 p) => transform.position + new Vector3((p.x - 320f) / 2f, (p.y - 480f) / 2f, p.z);
+		public Vector3 WorldToScreenPoint(Vector3 w) => new Vector3((w.x - transform.position.x) * 2f + 320f, (w.y - transform.position.y) * 2f + 480f, w.z - transform.position.z);
 
 		public static Camera main
 		{
@@ -248,21 +253,10 @@ namespace UnityEngine
 
 	public class Texture2D : Object
 	{
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
-
-		public int width { get; }
-		public int height { get; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ExecuteInEditMode : Attribute { }

@@ -9,9 +9,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { Android = 11 }
 
-	public enum KeyCode { None = 0, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Application
 	{
@@ -52,7 +52,7 @@ namespace UnityEngine
 	}
 
 	// Kept in memory; when PLAYERPREFS_FILE names a file it is read on first use and Save writes
-	// it, as JSON: key -> [type "i" | "f" | "s", value].
+	// it, as JSON: key -> [type "i" | "s", value].
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> prefs;
@@ -67,18 +67,15 @@ namespace UnityEngine
 				prefs = new Dictionary<string, object>();
 				if (!string.IsNullOrEmpty(FileName) && File.Exists(FileName))
 					foreach (KeyValuePair<string, string[]> kv in JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(FileName)))
-						prefs[kv.Key] = kv.Value[0] == "i" ? int.Parse(kv.Value[1], CultureInfo.InvariantCulture)
-							: kv.Value[0] == "f" ? float.Parse(kv.Value[1], CultureInfo.InvariantCulture) : (object)kv.Value[1];
+						prefs[kv.Key] = kv.Value[0] == "i" ? int.Parse(kv.Value[1], CultureInfo.InvariantCulture) : (object)kv.Value[1];
 				return prefs;
 			}
 		}
 
 		static T Get<T>(string key, T defaultValue) => Prefs.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
 		public static void SetInt(string key, int value) => Prefs[key] = value;
-		public static void SetFloat(string key, float value) => Prefs[key] = value;
 		public static void SetString(string key, string value) => Prefs[key] = value;
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteAll() => Prefs.Clear();
@@ -89,8 +86,7 @@ namespace UnityEngine
 				return;
 			Dictionary<string, string[]> data = new Dictionary<string, string[]>();
 			foreach (KeyValuePair<string, object> kv in Prefs)
-				data[kv.Key] = kv.Value is int i ? new[] { "i", i.ToString(CultureInfo.InvariantCulture) }
-					: kv.Value is float f ? new[] { "f", f.ToString("R", CultureInfo.InvariantCulture) } : new[] { "s", (string)kv.Value };
+				data[kv.Key] = kv.Value is int i ? new[] { "i", i.ToString(CultureInfo.InvariantCulture) } : new[] { "s", (string)kv.Value };
 			File.WriteAllText(FileName, JsonSerializer.Serialize(data));
 		}
 	}
@@ -113,19 +109,15 @@ namespace UnityEngine
 		}
 	}
 
-	// No network is reached: the request is done on the next frame, with its error and a blank
-	// texture.
-	public class WWW : IDisposable
+	// No network is reached: the request is done on the next frame, with a blank texture.
+	public class WWW
 	{
 		readonly int doneFrame = Time.frameCount + 1;
 		Texture2D blank;
 
-		public WWW(string url) { this.url = url; }
+		public WWW(string url) { }
 
-		public string url { get; }
 		public bool isDone => Time.frameCount >= doneFrame;
-		public string error => isDone ? "no network" : null;
-		public Texture2D texture => blank ?? (blank = new Texture2D(8, 8));
-		public void Dispose() { }
+		public Texture2D texture => blank ?? (blank = new Texture2D());
 	}
 }
