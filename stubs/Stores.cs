@@ -1,4 +1,4 @@
-// Stands in for the store plug-in (billing, not rebuilt): it knows no prices and answers every purchase unpaid.
+// Stands in for the store plug-in (billing, not rebuilt): it knows no prices and answers a purchase unpaid unless a test marked it paid.
 using System;
 using System.Collections.Generic;
 

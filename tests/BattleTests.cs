@@ -115,11 +115,14 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ChallengeBringsTheRivalInsteadOfWaves()
+	public void ChallengeBringsTheRivalInsteadOfWavesWhoseFallWinsAndNoneWithoutARival()
 	{
 		Play.Fresh();
-		ProfileController.Rival = DataController.RivalFromJson("Bob", "bob", "{\"shipId\":1}");
 		Application.LoadLevelHook = Scenes.Load;
+		SocialController.BeginChallenge();
+		Host.RunSeconds(2f);
+		Assert.Equal(0, Application.loadedLevel);
+		ProfileController.Rival = DataController.RivalFromJson("Bob", "bob", "{\"shipId\":1}");
 		SocialController.BeginChallenge();
 		Host.RunSeconds(2.9f);
 		Assert.Equal(1, Application.loadedLevel);
@@ -129,6 +132,9 @@ public class BattleTests
 		EnemyUnit r = All<EnemyUnit>().Single();
 		Assert.True(r.isRival && r.isElite);
 		Assert.Equal(ProfileController.Rival.stats.life, r.stats.lifePointsMax);
+		r.TakeDamage(1e6f);
+		Host.RunSeconds(3f);
+		Assert.Equal(2, Application.loadedLevel);
 	}
 
 	static PopupPanel Tap(string method)

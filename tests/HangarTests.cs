@@ -36,9 +36,6 @@ public class HangarTests : IDisposable
 		return i;
 	}
 
-
-
-
 	static void Tap(Component c, string method = "OnClick")
 	{
 		c.SendMessage(method);
@@ -97,12 +94,18 @@ public class HangarTests : IDisposable
 	public void SellingPaysTheSalePriceSavesAndGoesBackToTheInventory()
 	{
 		Item("Gun", true);
+		Serve("{'accounts':[{'id':'bob','name':'Bob'}]}");
+		SocialController.id = "bob";
+		SocialController.isLoggedIn = true;
 		Open(3);
 		Tap(Inventory.equipSlots[0]);
 		Do("ClickSell");
 		Assert.Equal(T.Sell, Shown);
 		Assert.Equal("Are you sure you want to sell this item for 50 Gems?", P.bodyTextSell.text);
 		Do("OnYes");
+		// The server's answer closes the wait, whose time-out then undoes nothing.
+		Host.RunSeconds(16f);
+		Assert.Contains("\"gems\":250", Server.Instance.GetAccount("bob").data);
 		Assert.Empty(Me.equipList);
 		Assert.Equal(250, ProfileController.Gems);
 		Assert.Contains("\"gems\":250", PlayerPrefs.GetString("profile"));
@@ -229,6 +232,8 @@ public class HangarTests : IDisposable
 		Assert.True(ProfileController.previewMode);
 		Assert.Equal(1, ProfileController.previewShip);
 		Assert.Equal(1, Application.loadedLevel);
+		// The striker's own life, not the equipped scout's.
+		Assert.Equal(120f, GameController.PlayerUnit.stats.lifePointsMax);
 	}
 
 	[Fact]
@@ -356,6 +361,7 @@ public class HangarTests : IDisposable
 		Do("OnYes");
 		Assert.Equal("TRY AGAIN?", P.standardYesButton.label.text);
 		Assert.Equal(300, ProfileController.Gems);
+		Assert.Contains("\"gems\":300", PlayerPrefs.GetString("profile"));
 		Assert.Same(gun, Me.inventoryList.Last());
 		Do("ClosePanel");
 		Do("ClickUpgrade");
@@ -369,7 +375,7 @@ public class HangarTests : IDisposable
 		Tap(All<ShipButton>().ElementAt(1));
 		Do("OnSpend");
 		Assert.Equal(T.Error, Shown);
-		Assert.Equal(20, ProfileController.Credits);
+		Assert.Equal("20", All<UIController>().First().creditsLabel.text);
 		Assert.False(ProfileController.IsShipUnlocked(1));
 	}
 

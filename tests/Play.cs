@@ -40,6 +40,15 @@ static class Play
 		Stores.StoreManager.TestPaid.Clear();
 	}
 
+	// The game's server with the accounts and relations given (single quotes for double).
+	public static void Serve(string json)
+	{
+		string f = System.IO.Path.GetTempFileName();
+		System.IO.File.WriteAllText(f, json.Replace('\'', '"'));
+		GameServer.Server.Instance = new GameServer.Server(f);
+		System.IO.File.Delete(f);
+	}
+
 	// A new item id, unique since the last Fresh.
 	public static int ItemId() => ++itemIds;
 

@@ -25,17 +25,6 @@ public class SocialTests : IDisposable
 		Play.Fresh();
 	}
 
-	static void Serve(string json)
-	{
-		string f = Path.GetTempFileName();
-		File.WriteAllText(f, json.Replace('\'', '"'));
-		Server.Instance = new Server(f);
-		File.Delete(f);
-	}
-
-
-
-
 	static void Escape()
 	{
 		Host.HeldKeys.Add(KeyCode.Escape);
