@@ -43,7 +43,7 @@ public class HeartIcon : KJBehavior
 	}
 	private void FlashOff()
 	{
-		sprite.color = Color.black;
+		sprite.color = Color.white;
 	}
 }
 public class HeartPanel : KJBehavior

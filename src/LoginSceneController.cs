@@ -155,17 +155,9 @@ public class LoginSceneController : MonoBehaviour {
         MenuController.LoadToScene(2);
     }
     /// <summary>
-    /// Success here stores the player as offline and non-guest, both in memory and in PlayerPrefs.
+    /// The friend list is requested, then CalibrateForUser merges it and loads the hangar.
     /// </summary>
     private void OnDBLoginSuccess(){
-        UIController.ClosePopUp();
-        ProfileController.Singleton.isOffline = true;
-        ProfileController.Singleton.isGuest = 0;
-        SocialController.isLoggedIn = false;
-        PlayerPrefs.SetInt("isOffline", 1);
-        PlayerPrefs.SetInt("isGuest", 0);
-        DataController.LoadSocialData();
-        ProfileController.IsLoadData = true;
-        MenuController.LoadToScene(2);
+        DB.Singleton.CallDatabase("RequestFriendList", CalibrateForUser, null, "NULL");
     }
 }

@@ -87,6 +87,7 @@ public class Rock : KJSpriteBehavior
         if (emitter != null)
         {
             emitter.Terminate();
+            emitter = null;
         }
         base.OnDeactivate();
     }

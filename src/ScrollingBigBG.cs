@@ -21,7 +21,7 @@ public class ScrollingBigBG : KJBehavior {
 	}
 	
 	private void Run () {
-		this.newPosition.y -= this.scrollSpeed * this.DeltaTime % 1136f;
+		this.newPosition.y = (this.newPosition.y - this.scrollSpeed * this.DeltaTime) % 1136f;
 		// Parallax blend: camera x 100, start x 0, factor 0.3 gives 100*0.7 + 0*0.3 = 70.
 		this.newPosition.x = this.cameraTransform.position.x * this.cameraFactorInverse + this.x * this.cameraFactor;
 		transform.position = this.newPosition;

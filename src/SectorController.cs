@@ -7,8 +7,8 @@ public class SectorController
 	
 	public static int GetSeedForLevelSector(int sectorId, int subSector, int overWrite = 1)
 	{
-		// For example, sector 2, sub 3 gives 5006. Swapped pairs give equal seeds.
-		return sectorId*1000+subSector*1000+overWrite+sectorId+subSector;
+		// For example, sector 2, sub 3 gives 2000 + 300 + 1 + 2 + 3 = 2306.
+		return sectorId*1000+subSector*100+overWrite+sectorId+subSector;
 	}
 
 	public int sectorId;

@@ -97,6 +97,8 @@ public class Shutter : KJBehavior {
 			KJCanary.PlaySoundEffect("ShutterOpen");
 			
 			iTween.Stop(gameObject);
+			// An open during the closing: its OnClosed would drop OnOpened and leave controls locked.
+			RemoveTimerOrFlash(OnClosed);
 			
 			topOrigin = topPanel.transform.localPosition.y;
 			botOrigin = bottomPanel.transform.localPosition.y;

@@ -286,7 +286,7 @@ public class Unit : Entity
 		buffBurn.Deploy(Buff.Type.Burn, this);
 		buffAcid.Deploy(Buff.Type.Acid, this);
 		buffShield.Deploy(Buff.Type.Shield, this);
-		buffVoid.Deploy(Buff.Type.Burn, this);
+		buffVoid.Deploy(Buff.Type.Void, this);
 		eliteShield.Deploy(Buff.Type.EliteShield, this);
 
 		debrisSpriteName = string.Empty;

@@ -54,7 +54,7 @@ public class VictoryDisplayPanel : KJBehavior
 		currentValue += numberIncreaser;
 		
 		if (bar != null)
-			bar.SetProgress(currentValue * 0.01f, false);
+			bar.SetProgress(maxValue > 0f ? currentValue / maxValue : currentValue * 0.01f, false);
 		
 		if (currentValue >= endValue)
 		{

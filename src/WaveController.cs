@@ -22,6 +22,8 @@ public class WaveController
 
 	private static int squadCount = 0;
 
+	private static bool squadIsElite = false;
+
 	private static int approachDir = 1;
 
 	private static bool approachSwitch = false;
@@ -320,6 +322,12 @@ public class WaveController
 	{
 		KJTime.Remove(WaveController.Run);
 		KJTime.Remove(WaveController.SpawnSingleUnit);
+		KJTime.Remove(WaveController.SpawnRock);
+		if (clearMines)
+		{
+			KJTime.Remove(WaveController.SpawnSingleMine);
+			KJTime.Remove(WaveController.SpawnLineMines);
+		}
 	}
 
 	public static void CalibrateNextWave()
@@ -413,7 +421,7 @@ public class WaveController
 		// that advances to the next sub-wave.
 		if (squadCount > 0)
 		{
-			WaveController.SpawnSquad(WaveController.IsEliteSquad);
+			WaveController.SpawnSquad(squadIsElite);
 		}
 		else if (waveCount > 0)
 		{
@@ -424,7 +432,9 @@ public class WaveController
 			intensity += intensityGain;
 			squadCount = 1;
 			waveData = new WaveData();
-			waveData.Calibrate(waveMod, WaveController.IsEliteSquad, true, false);
+			// Rolled once: the squad deploys as the kind its data was made for.
+			squadIsElite = WaveController.IsEliteSquad;
+			waveData.Calibrate(waveMod, squadIsElite, true, false);
 			// Squads enter from a random side, and when approachSwitch is set they alternate sides
 			// per squad.
 			approachDir = (KJDice.Roll(50) ? 1 : -1);
@@ -558,6 +568,7 @@ public class WaveController
 		if (!hasPlatformList)
 		{
 			platformIndex = 0;
+			platformList.Clear();
 			platformPatterns = new List<PlatformPattern>(PlatformPattern.allPatterns);
 			for (int i = 0, count = platformPatterns.Count; i < count; i++)
 			{
@@ -699,7 +710,7 @@ public class WaveController
 		float num = 80f;
 		int num2 = (int)(Vector3.Distance(vector, v) / num);
 		int num3 = num2;
-		switch (UnityEngine.Random.Range(1, 4))
+		switch (UnityEngine.Random.Range(1, 5))
 		{
 		case 1:
 			vector = new Vector3(-360f, 700f);
@@ -1162,8 +1173,8 @@ public class WaveController
 	public static void EndGame()
 	{
 		waveIsRunning = false;
-		// The hazard timers are not covered by ClearSpawnTimers, so they are removed here before
-		// the win.
+		// ClearSpawnTimers does not cover the brutal-mine timer, so it is removed here before the
+		// win, with the rocks.
 		KJTime.Remove(SpawnBrutalMineTime);
 		KJTime.Remove(SpawnRock);
 		KJCanary.Singleton.SwitchToAmbience();

@@ -41,25 +41,30 @@ public class BattleTests
 	}
 
 	[Theory]
-	[InlineData(4, 2, W.Type.Elite, 5, 5)]
-	[InlineData(4, 1, W.Type.Balanced, 1, 2)]
+	[InlineData(6, 4, W.Type.Elite, 5, 5)]
+	[InlineData(12, 5, W.Type.Balanced, 1, 2)]
 	[InlineData(1, 2, W.Type.Balanced, 0, 0)]
 	public void RegularSectorPausesForElitesAndIsWon(int sector, int sub, W.Type type, int minElites, int maxElites)
 	{
 		Battle(sector, sub);
-		HashSet<EnemyUnit> before = new HashSet<EnemyUnit>();
+		HashSet<Component> before = new HashSet<Component>();
 		int elites = 0, joinedDuringElite = 0, gems = 0, reward = 0, bursts = 0;
 		Pilot(() =>
 		{
-			List<EnemyUnit> now = All<EnemyUnit>().ToList();
-			bool eliteUp = before.Any(e => e.isElite);
-			foreach (EnemyUnit e in now.Where(e => !before.Contains(e)))
+			// Enemies, rocks and mines: none joins while an elite is up.
+			List<Component> now = All<EnemyUnit>().Concat<Component>(All<Rock>()).Concat(All<Mine>()).ToList();
+			bool eliteUp = before.OfType<EnemyUnit>().Any(e => e.isElite);
+			List<Component> joined = now.Where(c => !before.Contains(c)).ToList();
+			foreach (Component c in joined)
 			{
-				elites += e.isElite ? 1 : 0;
-				joinedDuringElite += (eliteUp && !e.isElite) ? 1 : 0;
+				EnemyUnit e = c as EnemyUnit;
+				elites += e != null && e.isElite ? 1 : 0;
+				joinedDuringElite += (eliteUp && (e == null || !e.isElite)) ? 1 : 0;
+				// An elite flies an elite pattern, and only an elite does.
+				Assert.True(e == null || e.isElite == e.sprite.CurrentSpriteName.StartsWith("Elite"));
 			}
-			Assert.True(!now.Any(e => e.isElite) || UI.enemyBar.gameObject.activeSelf);
-			before = new HashSet<EnemyUnit>(now);
+			Assert.True(!now.OfType<EnemyUnit>().Any(e => e.isElite) || UI.enemyBar.gameObject.activeSelf);
+			before = new HashSet<Component>(now);
 			bursts = System.Math.Max(bursts, All<Collectable>().Count());
 			if (W.waveIsRunning)
 			{
@@ -177,12 +182,13 @@ public class BattleTests
 	}
 
 	// Sub-sector 3 is a hazard by sector % 3, odd ones Balanced, even ones drawn from dice seeded by
-	// sector + sub-sector (so swapped pairs draw alike), sector 1 Balanced, sub-sector 6 the boss.
+	// sector and sub-sector (swapped pairs draw apart), sector 1 Balanced, sub-sector 6 the boss.
 	[Theory]
 	[InlineData(1, 2, W.Type.Balanced)]
 	[InlineData(4, 1, W.Type.Balanced)]
-	[InlineData(4, 2, W.Type.Elite)]
-	[InlineData(2, 4, W.Type.Elite)]
+	[InlineData(4, 2, W.Type.BeamHell)]
+	[InlineData(2, 4, W.Type.Mines)]
+	[InlineData(6, 4, W.Type.Elite)]
 	[InlineData(3, 3, W.Type.BrutalRock)]
 	[InlineData(4, 3, W.Type.BrutalMine)]
 	[InlineData(5, 3, W.Type.Platform)]
@@ -196,14 +202,14 @@ public class BattleTests
 		Assert.Equal(type, W.type);
 		Assert.Equal(type == W.Type.Platform ? 12 : 0, All<PlatformWall>().Count());
 		if (sector == 2)
-			Assert.Equal(5006, SectorController.GetSeedForLevelSector(2, 3));
+			Assert.Equal(2306, SectorController.GetSeedForLevelSector(2, 3));
 	}
 
 	// The first rock and mine come after the gaps SetSpawnTimers gives for the type and Level.
 	[Theory]
 	[InlineData(1, 1, -1f, -1f)]
 	[InlineData(4, 1, 7.5f, -1f)]
-	[InlineData(4, 2, 6.75f, -1f)]
+	[InlineData(4, 2, 4.5f, -1f)]
 	[InlineData(8, 1, 4.375f, 6.475f)]
 	[InlineData(3, 3, 0.2f, -1f)]
 	[InlineData(6, 3, 0.16f, -1f)]

@@ -251,6 +251,7 @@ public class HangarTests : IDisposable
 		ProfileController.RefillMarkedTime = DateTime.UtcNow.Ticks - 1;
 		Host.RunSeconds(1.5f);
 		Assert.Equal("F F F F", icons());
+		Assert.All(panel.heartIcons, h => Assert.Equal(Color.white, h.sprite.color));
 		Assert.Equal("", panel.refillLabel.text);
 		Assert.Contains("\"hearts\":4", PlayerPrefs.GetString("profile"));
 		Do("BuyHearts");

@@ -57,7 +57,7 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
-	public void GuestLoginStoresThePlayerOfflineAndLoadsTheHangar()
+	public void GuestLoginStoresAnOnlineGuestWithItsFriendsAndLoadsTheHangar()
 	{
 		Serve(World);
 		Open(7);
@@ -68,10 +68,11 @@ public class SocialTests : IDisposable
 		Assert.Equal("GUEST MODE", Header());
 		Do("OnYes");
 		Assert.Equal(2, Application.loadedLevel);
-		Assert.True(ProfileController.Singleton.isOffline);
-		Assert.Equal(0, ProfileController.Singleton.isGuest);
-		Assert.False(SocialController.isLoggedIn);
-		Assert.Equal(1, PlayerPrefs.GetInt("isOffline"));
+		Assert.False(ProfileController.Singleton.isOffline);
+		Assert.Equal(1, ProfileController.Singleton.isGuest);
+		Assert.True(SocialController.isLoggedIn);
+		Assert.Equal((0, 1), (PlayerPrefs.GetInt("isOffline"), PlayerPrefs.GetInt("isGuest")));
+		Assert.Equal("bob cy dee", string.Join(" ", SocialController.allAmazonFriendList.Select(f => f.id)));
 		Assert.Equal(500, ProfileController.Gems);
 	}
 
@@ -96,7 +97,7 @@ public class SocialTests : IDisposable
 		Assert.Equal(fb ? "fb42" : Me, SocialController.id);
 		if (account != null)
 			Assert.Equal(account, ProfileController.SocialId);
-		if (account != null && !fb)
+		if (account != null)
 			Assert.Equal("bob", SocialController.friendListConfirmed.Single().id);
 	}
 

@@ -152,6 +152,10 @@ public class WidgetTests : IDisposable
 		v.Deploy("", "LOST", 0f);
 		Assert.Equal("0", v.labelNum.text);
 		Assert.Equal(0f, Fill(v.bar));
+		v.Deploy("", "GEMS", 500f, 1000f);
+		Host.RunSeconds(2.5f);
+		Assert.Equal("500", v.labelNum.text);
+		Assert.Equal(0.5f, Fill(v.bar), 2);
 	}
 	[Fact]
 	public void TutorialPointerShowsOncePointsAtTheUpgradeButtonAndHidesWhenItIsTapped()
@@ -211,6 +215,10 @@ public class WidgetTests : IDisposable
 		Host.Frame();
 		Assert.Equal(50f, bg.transform.position.x);
 		Assert.Equal(70f, big.transform.position.x, 3);
+		// The big background wraps every 1136 units.
+		big.scrollSpeed = 1136f;
+		Host.RunSeconds(1.5f);
+		Assert.InRange(big.transform.position.y, -1136f, 0f);
 
 		MarkerFlash marker = new GameObject("marker").AddComponent<UISprite>().gameObject.AddComponent<MarkerFlash>();
 		marker.flashColor = Color.red;
