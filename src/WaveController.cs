@@ -1174,9 +1174,8 @@ public class WaveController
 	{
 		waveIsRunning = false;
 		// ClearSpawnTimers does not cover the brutal-mine timer, so it is removed here before the
-		// win, with the rocks.
+		// win.
 		KJTime.Remove(SpawnBrutalMineTime);
-		KJTime.Remove(SpawnRock);
 		KJCanary.Singleton.SwitchToAmbience();
 		ClearSpawnTimers(true);
 		GameController.WinGame();

@@ -54,8 +54,7 @@ public class BattleTests
 			// Enemies, rocks and mines: none joins while an elite is up.
 			List<Component> now = All<EnemyUnit>().Concat<Component>(All<Rock>()).Concat(All<Mine>()).ToList();
 			bool eliteUp = before.OfType<EnemyUnit>().Any(e => e.isElite);
-			List<Component> joined = now.Where(c => !before.Contains(c)).ToList();
-			foreach (Component c in joined)
+			foreach (Component c in now.Where(n => !before.Contains(n)))
 			{
 				EnemyUnit e = c as EnemyUnit;
 				elites += e != null && e.isElite ? 1 : 0;
