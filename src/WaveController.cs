@@ -82,21 +82,21 @@ public class WaveController
 
 	public static void SpawnSingleUnitSolo()
 	{
-		EnemyUnit newOf = KJActivePool.GetNewOf<EnemyUnit>("EnemyUnit");
+		EnemyUnit unit = KJActivePool.GetNewOf<EnemyUnit>("EnemyUnit");
 		Vector2 deploymentPoint = default(Vector2);
 		deploymentPoint.x = UnityEngine.Random.Range(-200, 200);
 		deploymentPoint.y = 300f;
-		newOf.DeployAsNormal(deploymentPoint, EnemyPattern.Standard, false, false, false);
-		newOf.SetTargetDirection(Mathf.PI, true);
-		newOf.squad = null;
+		unit.DeployAsNormal(deploymentPoint, EnemyPattern.Standard, false, false, false);
+		unit.SetTargetDirection(Mathf.PI, true);
+		unit.squad = null;
 	}
 
 	private static void SpawnSocialRival()
 	{
-		EnemyUnit newOf = KJActivePool.GetNewOf<EnemyUnit>("EnemyUnit");
-		newOf.DeployAsRival();
-		newOf.SetTargetDirection(Mathf.PI, true);
-		newOf.squad = null;
+		EnemyUnit rival = KJActivePool.GetNewOf<EnemyUnit>("EnemyUnit");
+		rival.DeployAsRival();
+		rival.SetTargetDirection(Mathf.PI, true);
+		rival.squad = null;
 	}
 
 	private static void SpawnAlly()
@@ -144,7 +144,7 @@ public class WaveController
 			// Secret missions and bosses scale with overall progress rather than the current
 			// sector, with a floor of 5. For example, 2 sectors unlocked gives 3.5, which is
 			// raised to 5.
-			Level = (float)ProfileController.SectorsUnlocked + 1.5f;
+			Level = ProfileController.SectorsUnlocked + 1.5f;
 			if (Level < 5f)
 			{
 				Level = 5f;
@@ -153,7 +153,7 @@ public class WaveController
 		else if (ProfileController.secretRaid)
 		{
 			// Raids get one extra level over secret missions and a floor of 8.
-			Level = (float)ProfileController.SectorsUnlocked + 2.5f;
+			Level = ProfileController.SectorsUnlocked + 2.5f;
 			if (Level < 8f)
 			{
 				Level = 8f;
@@ -163,7 +163,7 @@ public class WaveController
 		{
 			// Normal difficulty grows by 0.35 per sub-sector. For example, sector 4, sub-sector 2
 			// gives Level 4.7.
-			Level = (float)ProfileController.SectorId + 0.35f * (float)ProfileController.SubSector;
+			Level = ProfileController.SectorId + 0.35f * ProfileController.SubSector;
 		}
 		// The seed depends only on sector, sub-sector and the sector's overWrite value, so
 		// replaying the same sector rolls the same seeded dice for type, wave chunks and elite
@@ -386,8 +386,8 @@ public class WaveController
 	/// </summary>
 	public static void GenerateSubWaves(int maxWaveCount)
 	{
-		int num = 0;
-		int num2 = 0;
+		int chunkSize = 0;
+		int totalWaves = 0;
 		wavePattern.Clear();
 		if (NetworkController.Singleton.isMultiplayer)
 		{
@@ -397,10 +397,10 @@ public class WaveController
 		}
 		while (maxWaveCount > 0)
 		{
-			num = KJDice.SeededRange(2, KJMath.Cap(maxWaveCount, 2, 4));
-			num2 += num;
-			List<WaveData.Mode> wavePatternForCount = waveData.GetWavePatternForCount(num);
-			maxWaveCount -= num;
+			chunkSize = KJDice.SeededRange(2, KJMath.Cap(maxWaveCount, 2, 4));
+			totalWaves += chunkSize;
+			List<WaveData.Mode> wavePatternForCount = waveData.GetWavePatternForCount(chunkSize);
+			maxWaveCount -= chunkSize;
 			for (int i = 0; i < wavePatternForCount.Count; i++)
 			{
 				wavePattern.Add(wavePatternForCount[i]);
@@ -409,10 +409,10 @@ public class WaveController
 		// Run consumes wavePattern from the end backwards, so the reversal makes the chunks play
 		// in the order they were generated.
 		wavePattern.Reverse();
-		waveCount = num2;
+		waveCount = totalWaves;
 		// Each sub-wave adds an equal share so intensity reaches 1 on the last one. For example, 4
 		// sub-waves give 0.25 per wave.
-		intensityGain = 1f / (float)num2;
+		intensityGain = 1f / totalWaves;
 	}
 
 	public static void Run()
@@ -463,7 +463,7 @@ public class WaveController
 
 	private static void SpawnSquad(bool isElite = false)
 	{
-		Squad newOf = KJActivePool.GetNewOf<Squad>("Squad");
+		Squad squad = KJActivePool.GetNewOf<Squad>("Squad");
 		bool burstable = false;
 		bool isRival = false;
 		if (isElite)
@@ -503,7 +503,7 @@ public class WaveController
 			}
 			eliteLimitCount--;
 		}
-		newOf.Deploy(waveData.maneuver, waveData.formation, waveData.size, waveData.unitPatterns, approachDir, isElite, burstable, isRival);
+		squad.Deploy(waveData.maneuver, waveData.formation, waveData.size, waveData.unitPatterns, approachDir, isElite, burstable, isRival);
 		squadCount--;
 		if (approachSwitch)
 		{
@@ -535,14 +535,14 @@ public class WaveController
 
 	private static void SpawnSingleMine()
 	{
-		Mine newOf = KJActivePool.GetNewOf<Mine>("Mine");
-		newOf.Deploy(new Vector3(UnityEngine.Random.Range(-250, 250), 300f, 0f), UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-30, -60), 1f, 1f);
+		Mine mine = KJActivePool.GetNewOf<Mine>("Mine");
+		mine.Deploy(new Vector3(UnityEngine.Random.Range(-250, 250), 300f, 0f), UnityEngine.Random.Range(-20, 20), UnityEngine.Random.Range(-30, -60), 1f, 1f);
 	}
 
 	private static void SpawnMoveMine()
 	{
-		Mine newOf = KJActivePool.GetNewOf<Mine>("Mine");
-		newOf.Deploy(new Vector3(UnityEngine.Random.Range(-250, 250), 300f, 0f), UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(-200, -300), 0.5f, 1f);
+		Mine mine = KJActivePool.GetNewOf<Mine>("Mine");
+		mine.Deploy(new Vector3(UnityEngine.Random.Range(-250, 250), 300f, 0f), UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(-200, -300), 0.5f, 1f);
 	}
 	private static PlatformWall platformWall = null;
 	private static void SpawnWall()
@@ -579,17 +579,17 @@ public class WaveController
 		PlatformPattern platformPattern = platformList[platformIndex];
 		foreach (PlatformData platformData in platformPattern.platformData)
 		{
-			Platform newOf2 = KJActivePool.GetNewOf<Platform>("Platform");
-			newOf2.Deploy(platformData);
+			Platform platform = KJActivePool.GetNewOf<Platform>("Platform");
+			platform.Deploy(platformData);
 		}
 		platformIndex++;
 	}
 	private static void SpawnRock()
 	{
-		Rock newOf = KJActivePool.GetNewOf<Rock>("Rock");
+		Rock rock = KJActivePool.GetNewOf<Rock>("Rock");
 		if (type != Type.BrutalRock)
 		{
-			newOf.Deploy(new Vector3(UnityEngine.Random.Range(-275, 275), 300f, 0f), UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(-220, -300), 0.5f, false);
+			rock.Deploy(new Vector3(UnityEngine.Random.Range(-275, 275), 300f, 0f), UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(-220, -300), 0.5f, false);
 		}
 		else
 		{
@@ -597,20 +597,20 @@ public class WaveController
 			// wide.
 			if (rockCount % 4 != 0)
 			{
-				newOf.Deploy(new Vector3(UnityEngine.Random.Range(-400, 400), 300f, 0f), UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(-350, -570), 0.5f, true);
+				rock.Deploy(new Vector3(UnityEngine.Random.Range(-400, 400), 300f, 0f), UnityEngine.Random.Range(-200, 200), UnityEngine.Random.Range(-350, -570), 0.5f, true);
 			}
 			else
 			{
-				newOf.Deploy(new Vector3(UnityEngine.Random.Range(-300, 300), 300f, 0f), UnityEngine.Random.Range(-15, 15), UnityEngine.Random.Range(-30, -50), 0.5f, false);
+				rock.Deploy(new Vector3(UnityEngine.Random.Range(-300, 300), 300f, 0f), UnityEngine.Random.Range(-15, 15), UnityEngine.Random.Range(-30, -50), 0.5f, false);
 			}
 			// When the counter reaches 4, two fast rocks are added from opposite sides and the
 			// counter restarts. Together with the increment below it goes back to 1.
 			if (rockCount == 4)
 			{
-				Rock newOf2 = KJActivePool.GetNewOf<Rock>("Rock");
-				Rock newOf3 = KJActivePool.GetNewOf<Rock>("Rock");
-				newOf2.Deploy(new Vector3(UnityEngine.Random.Range(200, 300), 300f, 0f), UnityEngine.Random.Range(0, 100), UnityEngine.Random.Range(-450, -450), 0.5f, true);
-				newOf3.Deploy(new Vector3(UnityEngine.Random.Range(-200, -300), 300f, 0f), UnityEngine.Random.Range(0, -100), UnityEngine.Random.Range(-450, -450), 0.5f, true);
+				Rock rightRock = KJActivePool.GetNewOf<Rock>("Rock");
+				Rock leftRock = KJActivePool.GetNewOf<Rock>("Rock");
+				rightRock.Deploy(new Vector3(UnityEngine.Random.Range(200, 300), 300f, 0f), UnityEngine.Random.Range(0, 100), UnityEngine.Random.Range(-450, -450), 0.5f, true);
+				leftRock.Deploy(new Vector3(UnityEngine.Random.Range(-200, -300), 300f, 0f), UnityEngine.Random.Range(0, -100), UnityEngine.Random.Range(-450, -450), 0.5f, true);
 				rockCount = 0;
 			}
 			rockCount++;
@@ -633,33 +633,33 @@ public class WaveController
 		switch (caseMine)
 		{
 			case 1:
-				Mine newOf = KJActivePool.GetNewOf<Mine>("Mine");
-				Mine newOf2 = KJActivePool.GetNewOf<Mine>("Mine");
+				Mine sineLeft = KJActivePool.GetNewOf<Mine>("Mine");
+				Mine sineRight = KJActivePool.GetNewOf<Mine>("Mine");
 				// offsetMine advances about 0.15 to 0.18 radians per tick, so one full weave takes
 				// roughly 35 to 42 ticks.
-				Vector3 v = new Vector3(Mathf.Sin(offsetMine) * 280f - 100f, 360f);
-				newOf.Deploy(v, 0f, -275f, 1f, 1f);
-				Vector3 v2 = new Vector3(Mathf.Sin(offsetMine) * 280f + 100f, 360f);
-				newOf2.Deploy(v2, 0f, -275f, 1f, 1f);
+				Vector3 sineLeftPos = new Vector3(Mathf.Sin(offsetMine) * 280f - 100f, 360f);
+				sineLeft.Deploy(sineLeftPos, 0f, -275f, 1f, 1f);
+				Vector3 sineRightPos = new Vector3(Mathf.Sin(offsetMine) * 280f + 100f, 360f);
+				sineRight.Deploy(sineRightPos, 0f, -275f, 1f, 1f);
 				offsetMine += 0.15f;
 				offsetMine += KJDice.NextValue * 0.03f;
 				// A sine step switches to the straight run with even odds, keeping the current
 				// positions as the start.
 				if (KJDice.Roll(2))
 				{
-					lastPositionMineLeft = v;
-					lastPositionMineRight = v2;
+					lastPositionMineLeft = sineLeftPos;
+					lastPositionMineRight = sineRightPos;
 					caseMine = 2;
 					directMineCount = (int)(KJDice.NextValue * 15f + 10);
 				}
 				break;
 			case 2:
-				Mine newOf3 = KJActivePool.GetNewOf<Mine>("Mine");
-				Mine newOf4 = KJActivePool.GetNewOf<Mine>("Mine");
-				Vector3 v3 = new Vector3(lastPositionMineLeft.x + 40f, lastPositionMineLeft.y);
-				newOf3.Deploy(v3, 0f, -275f, 1f, 1f);
-				Vector3 v4 = new Vector3(lastPositionMineRight.x - 40f, lastPositionMineRight.y);
-				newOf4.Deploy(v4, 0f, -275f, 1f, 1f);
+				Mine directLeft = KJActivePool.GetNewOf<Mine>("Mine");
+				Mine directRight = KJActivePool.GetNewOf<Mine>("Mine");
+				Vector3 directLeftPos = new Vector3(lastPositionMineLeft.x + 40f, lastPositionMineLeft.y);
+				directLeft.Deploy(directLeftPos, 0f, -275f, 1f, 1f);
+				Vector3 directRightPos = new Vector3(lastPositionMineRight.x - 40f, lastPositionMineRight.y);
+				directRight.Deploy(directRightPos, 0f, -275f, 1f, 1f);
 
 
 				directMineCount--;
@@ -669,19 +669,19 @@ public class WaveController
 				}
 				break;
 			case 3:
-				Mine newOf5 = KJActivePool.GetNewOf<Mine>("Mine");
-				Mine newOf6 = KJActivePool.GetNewOf<Mine>("Mine");
-				Vector3 v5 = new Vector3(lastPositionMineLeft.x, 360f);
-				newOf5.Deploy(v5, 0f, -275f, 1f, 1f);
-				Vector3 v6 = new Vector3(lastPositionMineRight.x, 360f);
-				newOf6.Deploy(v6, 0f, -275f, 1f, 1f);
+				Mine iniLeft = KJActivePool.GetNewOf<Mine>("Mine");
+				Mine iniRight = KJActivePool.GetNewOf<Mine>("Mine");
+				Vector3 iniLeftPos = new Vector3(lastPositionMineLeft.x, 360f);
+				iniLeft.Deploy(iniLeftPos, 0f, -275f, 1f, 1f);
+				Vector3 iniRightPos = new Vector3(lastPositionMineRight.x, 360f);
+				iniRight.Deploy(iniRightPos, 0f, -275f, 1f, 1f);
 				lastPositionMineLeft.x += 17.5f;
 				lastPositionMineRight.x -= 17.5f;
 				iniMineCount--;
 				if (iniMineCount == 0)
 				{
-					lastPositionMineLeft = v5;
-					lastPositionMineRight = v6;
+					lastPositionMineLeft = iniLeftPos;
+					lastPositionMineRight = iniRightPos;
 					directMineCount = (int)(KJDice.NextValue * 15f + 10);
 					caseMine = 2;
 				}
@@ -696,8 +696,8 @@ public class WaveController
 	{
 		if (ProfileController.SubSector != 6)
 		{
-			Cargo newOf = KJActivePool.GetNewOf<Cargo>("Cargo");
-			newOf.Deploy();
+			Cargo cargo = KJActivePool.GetNewOf<Cargo>("Cargo");
+			cargo.Deploy();
 		}
 	}
 
@@ -705,39 +705,39 @@ public class WaveController
 	{
 		// The mine count is fixed from the first diagonal's length. 80 divides into about 11
 		// mines, regardless of which layout is picked below.
-		Vector3 vector = new Vector3(-360f, 700f);
-		Vector3 v = new Vector3(360f, 300f);
-		float num = 80f;
-		int num2 = (int)(Vector3.Distance(vector, v) / num);
-		int num3 = num2;
+		Vector3 start = new Vector3(-360f, 700f);
+		Vector3 end = new Vector3(360f, 300f);
+		float spacing = 80f;
+		int mineCount = (int)(Vector3.Distance(start, end) / spacing);
+		int remaining = mineCount;
 		switch (UnityEngine.Random.Range(1, 5))
 		{
 		case 1:
-			vector = new Vector3(-360f, 700f);
-			v = new Vector3(360f, 300f);
+			start = new Vector3(-360f, 700f);
+			end = new Vector3(360f, 300f);
 			break;
 		case 2:
-			vector = new Vector3(-360f, 300f);
-			v = new Vector3(360f, 700f);
+			start = new Vector3(-360f, 300f);
+			end = new Vector3(360f, 700f);
 			break;
 		case 3:
-			vector = new Vector3(-360f, 700f);
-			v = new Vector3(360f, 700f);
+			start = new Vector3(-360f, 700f);
+			end = new Vector3(360f, 700f);
 			break;
 		default:
-			vector = new Vector3(0f, 700f);
-			v = new Vector3(0f, 250f);
-			num = 60f;
+			start = new Vector3(0f, 700f);
+			end = new Vector3(0f, 250f);
+			spacing = 60f;
 			break;
 		}
-		while (num3 > 0)
+		while (remaining > 0)
 		{
-			Mine newOf = KJActivePool.GetNewOf<Mine>("Mine");
+			Mine mine = KJActivePool.GetNewOf<Mine>("Mine");
 			// The interpolation runs from t = 1 down toward 0, so the first mine goes at the far
 			// end and t = 0 is never reached.
-			Vector3 v2 = Vector3.Lerp(vector, v, (float)num3 / (float)num2);
-			newOf.Deploy(v2, 0f, -40f, 1f, 1f);
-			num3--;
+			Vector3 position = Vector3.Lerp(start, end, (float)remaining / (float)mineCount);
+			mine.Deploy(position, 0f, -40f, 1f, 1f);
+			remaining--;
 		}
 	}
 
@@ -745,14 +745,13 @@ public class WaveController
 	{
 		if (!waveIsRunning)
 			return;
-		int approachDir2 = approachDir;
 		waveDataSingle.Calibrate(0f, false, false, false);
 		waveDataSingle.maneuver = SquadManeuver.SUPPORT;
 		waveDataSingle.size = 2;
 		waveDataSingle.OverridePatterns(EnemyPattern.Support);
 		GameObject gameObject = new GameObject();
 		Squad squad = gameObject.AddComponent<Squad>();
-		squad.Deploy(waveDataSingle.maneuver, SquadFormation.Type.Line, waveDataSingle.size, waveDataSingle.unitPatterns, approachDir2, false, false, false);
+		squad.Deploy(waveDataSingle.maneuver, SquadFormation.Type.Line, waveDataSingle.size, waveDataSingle.unitPatterns, approachDir, false, false, false);
 	}
 	public static void BurstSpawnBossSquad(int approachDir)
 	{
@@ -760,21 +759,19 @@ public class WaveController
 		{
 			return;
 		}
-		int approachDir2 = approachDir;
 		waveDataSingle.Calibrate(0f, false, false, true);
 		waveDataSingle.maneuver = SquadManeuver.SUPPORT;
 		waveDataSingle.size = 3;
 		GameObject gameObject = new GameObject();
 		Squad squad = gameObject.AddComponent<Squad>();
-		squad.Deploy(waveDataSingle.maneuver, SquadFormation.Type.Wedge, waveDataSingle.size, waveDataSingle.unitPatterns, approachDir2, false, false, false);
+		squad.Deploy(waveDataSingle.maneuver, SquadFormation.Type.Wedge, waveDataSingle.size, waveDataSingle.unitPatterns, approachDir, false, false, false);
 	}
 	private static void BurstSpawnGems()
 	{
 		// Gem count is capped between 2 and 3. For example, Level 4.7 gives 2.09, which becomes 2,
 		// and Level 50 or more gives 3.
 		int count = (int)KJMath.Cap((WaveController.Level + 100f) / 50f, 2f, 3f);
-		float num = 100f;
-		RewardController.SpawnRewards(0f, true, count, num);
+		RewardController.SpawnRewards(0f, true, count, 100f);
 	}
 
 	private static void SpawnSectorBoss()
@@ -903,16 +900,16 @@ public class WaveController
 			{
 				return false;
 			}
-			int num = WaveController.maxWaves;
-			if (WaveController.eliteLimitCount >= num)
+			int setsLeft = WaveController.maxWaves;
+			if (WaveController.eliteLimitCount >= setsLeft)
 			{
 				return true;
 			}
 			// The chance is the share of elites left over the wave sets left. For example, 1 elite
 			// and 4 sets gives a 25% roll. If the elites left reach or exceed the sets left, an
 			// elite is guaranteed.
-			int num2 = (int)((float)100 * ((float)WaveController.eliteLimitCount / (float)num));
-			return KJDice.Roll(num2);
+			int chance = (int)(100f * ((float)WaveController.eliteLimitCount / (float)setsLeft));
+			return KJDice.Roll(chance);
 		}
 	}
 
