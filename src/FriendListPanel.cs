@@ -51,13 +51,13 @@ public class FriendListPanel : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		float difaultPos = uiPanel.clipRange.y - oldClipPos;
+		float clipDiff = uiPanel.clipRange.y - oldClipPos;
 		
-		if (difaultPos > 0)
+		if (clipDiff > 0)
 		{
 			CheckPlateBottom();
 		}
-		else if (difaultPos < 0)
+		else if (clipDiff < 0)
 		{
 			CheckPlateTop();
 		}
@@ -72,8 +72,8 @@ public class FriendListPanel : MonoBehaviour
 		// The first row sits half a row and extension below the top edge, inside the clip
 		// softness; the cutoff is the same distance plus 10 beyond the edge, mirrored for the
 		// bottom.
-		topOrigin = (uiPanel.clipRange.w - 50 - extendedPanelSize) * 0.5f - uiPanel.clipSoftness.y;
-		topCutOff = (uiPanel.clipRange.w + 50 + extendedPanelSize) * 0.5f + 10;
+		topOrigin = (uiPanel.clipRange.w - panelSize - extendedPanelSize) * 0.5f - uiPanel.clipSoftness.y;
+		topCutOff = (uiPanel.clipRange.w + panelSize + extendedPanelSize) * 0.5f + panelGap;
 		bottomCutOff = -topCutOff;
 		
 		oldClipPos = 0;
@@ -141,13 +141,13 @@ public class FriendListPanel : MonoBehaviour
 
 			// The helper reward is one entry worth 10 per friend or stranger helped; 3 helped
 			// gives 30.
-			int count2 = ProfileController.HelpedFriends + ProfileController.HelpedStrangers;
-			if (count2 > 0)
+			int count = ProfileController.HelpedFriends + ProfileController.HelpedStrangers;
+			if (count > 0)
 			{
 				FriendItem friendItem = new FriendItem();
 				friendItem.status = FriendItem.FriendStatus.FriendReward;
-				friendItem.rewardPoints = count2;
-				friendItem.rewardAmount = count2 * 10;
+				friendItem.rewardPoints = count;
+				friendItem.rewardAmount = count * 10;
 				friendList.Add(friendItem);
 			}
 
@@ -313,24 +313,24 @@ public class FriendListPanel : MonoBehaviour
 	
 	private void CheckPlateBottom()
 	{
-		FriendButton itemFirst = itemButtonList[itemButtonList.Count - 1];
-		FriendButton itemLast = itemButtonList[1];
+		FriendButton itemLast = itemButtonList[itemButtonList.Count - 1];
+		FriendButton itemFirst = itemButtonList[1];
 		
 		// Stops recycling when the top recycled plate shows item 1.
-		if (itemLast.itemId == 1)
+		if (itemFirst.itemId == 1)
 		{
 			return;
 		}
-		if ((itemFirst.transform.localPosition.y - uiPanel.clipRange.y) < bottomCutOff)
+		if ((itemLast.transform.localPosition.y - uiPanel.clipRange.y) < bottomCutOff)
 		{
-			float nextPositionY = itemLast.transform.localPosition.y + panelGap + panelSize;
+			float nextPositionY = itemFirst.transform.localPosition.y + panelGap + panelSize;
 			
-			itemFirst.SetItem(itemLast.itemId - 1);
+			itemLast.SetItem(itemFirst.itemId - 1);
 			
 			itemButtonList.RemoveAt(itemButtonList.Count - 1);
-			itemButtonList.Insert(1, itemFirst);
+			itemButtonList.Insert(1, itemLast);
 			
-			KJMath.SetY(itemFirst, nextPositionY);
+			KJMath.SetY(itemLast, nextPositionY);
 		}
 	}
 }

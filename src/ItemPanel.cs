@@ -46,13 +46,13 @@ public class ItemPanel : MonoBehaviour
 	
 	private void Update()
 	{
-		float difaultPos = uiPanel.clipRange.y - oldClipPos;
+		float clipDiff = uiPanel.clipRange.y - oldClipPos;
 		
-		if (difaultPos > 0)
+		if (clipDiff > 0)
 		{
 			CheckPlateBottom();
 		}
-		else if (difaultPos < 0)
+		else if (clipDiff < 0)
 		{
 			CheckPlateTop();
 		}
@@ -63,8 +63,8 @@ public class ItemPanel : MonoBehaviour
 	{
 		// Two spare plates beyond those filling the clip height at 60 units a row.
 		maxItemPlates = 2 + (int)(Mathf.Ceil((uiPanel.clipRange.w) / 60f));
-		topOrigin = (uiPanel.clipRange.w - 50 - extendedPanelSize) * 0.5f - uiPanel.clipSoftness.y;
-		topCutOff = (uiPanel.clipRange.w + 50 + extendedPanelSize) * 0.5f + 10;
+		topOrigin = (uiPanel.clipRange.w - panelSize - extendedPanelSize) * 0.5f - uiPanel.clipSoftness.y;
+		topCutOff = (uiPanel.clipRange.w + panelSize + extendedPanelSize) * 0.5f + panelGap;
 		bottomCutOff = -topCutOff;
 		
 		oldClipPos = 0;
@@ -175,23 +175,23 @@ public class ItemPanel : MonoBehaviour
 	
 	private void CheckPlateBottom()
 	{
-		ItemButton itemFirst = itemButtonList[itemButtonList.Count - 1];
-		ItemButton itemLast = itemButtonList[1];
+		ItemButton itemLast = itemButtonList[itemButtonList.Count - 1];
+		ItemButton itemFirst = itemButtonList[1];
 		
-		if (itemLast.itemId == 1)
+		if (itemFirst.itemId == 1)
 		{
 			return;
 		}
-		if ((itemFirst.transform.localPosition.y - uiPanel.clipRange.y) < bottomCutOff)
+		if ((itemLast.transform.localPosition.y - uiPanel.clipRange.y) < bottomCutOff)
 		{
-			float nextPositionY = itemLast.transform.localPosition.y + panelGap + panelSize;
+			float nextPositionY = itemFirst.transform.localPosition.y + panelGap + panelSize;
 			
-			itemFirst.SetItem(itemLast.itemId - 1);
+			itemLast.SetItem(itemFirst.itemId - 1);
 			
 			itemButtonList.RemoveAt(itemButtonList.Count - 1);
-			itemButtonList.Insert(1, itemFirst);
+			itemButtonList.Insert(1, itemLast);
 			
-			KJMath.SetY(itemFirst, nextPositionY);
+			KJMath.SetY(itemLast, nextPositionY);
 		}
 	}
 }

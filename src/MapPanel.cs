@@ -53,14 +53,14 @@ public class MapPanel : MonoBehaviour
 		// A fixed seed makes the random icon layout the same on every refresh.
 		UnityEngine.Random.seed = 99;
 		int vert = 120;
-		int den = vert;
+		int iconY = vert;
 		
 		// Icons start 120 up; each next one is 60 to 159 higher, with x from -120 to 9.
 		for (int i = 1; i < ProfileController.SectorsUnlocked + 1; i++)
 		{
 			GameObject mapIconObj = (GameObject)Instantiate(mapIconPrefab);
 			mapIconObj.transform.parent = navPanel.transform;
-			Vector3 pos = Vector3.up * den;
+			Vector3 pos = Vector3.up * iconY;
 			pos.x = Random.Range(-120, 10);
 			mapIconObj.transform.localPosition = pos;
 			
@@ -69,7 +69,7 @@ public class MapPanel : MonoBehaviour
 			MapIcon mapIcon = mapIconObj.GetComponent<MapIcon>();
 			mapIcon.sectorId = i;
 			
-			den += 60 + Random.Range(0, 100);
+			iconY += 60 + Random.Range(0, 100);
 			
 			mapIconList.Add(mapIcon);
 		}

@@ -181,11 +181,11 @@ public class PopupPanel : KJBehavior
 		}
 		// Every sub-panel moves together so whichever one is active slides in from Y 400 down to
 		// 0.
-		float num = 400f - val * 400f;
-		KJMath.SetY(this.panelMain.transform, num);
-		KJMath.SetY(this.storyPanel.transform, num);
-		KJMath.SetY(this.iapPanel.transform, num);
-		KJMath.SetY(this.commonPanel.transform, num);
+		float panelY = 400f - val * 400f;
+		KJMath.SetY(this.panelMain.transform, panelY);
+		KJMath.SetY(this.storyPanel.transform, panelY);
+		KJMath.SetY(this.iapPanel.transform, panelY);
+		KJMath.SetY(this.commonPanel.transform, panelY);
 		this.waitPanel.transform.localScale = Vector3.one * val;
 	}
 
@@ -394,44 +394,44 @@ public class PopupPanel : KJBehavior
 			string greenString = "9EFF5D";
 			string redString = "FF4D4D";
 			string yellowString = "FACE40";
-			string text = string.Empty;
-			string text2 = string.Empty;
-			bool flag = false;
-			// Builds two columns line by line, values in text and stat names in text2. A newline
+			string resultsText = string.Empty;
+			string namesText = string.Empty;
+			bool hasRow = false;
+			// Builds two columns line by line, values in resultsText and stat names in namesText. A newline
 			// goes into both at once so the rows stay aligned. NGUI colour tags [RRGGBB]…[-] tint
 			// each stat. Example row: "40 → 45" beside "DAMAGE".
 			if (this.item.DamageBoostFromUpgrade != 0)
 			{
 				// Shows the current final value next to the value at the next upgrade level for
 				// the same item level.
-				text = text + this.item.DamageFinal + " [" + redString + "]→[-] " + this.item.damageAtLevel(this.item.level, this.item.upgradeLevel + 1);
-				text2 = text2 + "[" + redString + "]DAMAGE[-]";
-				flag = true;
+				resultsText = resultsText + this.item.DamageFinal + " [" + redString + "]→[-] " + this.item.damageAtLevel(this.item.level, this.item.upgradeLevel + 1);
+				namesText = namesText + "[" + redString + "]DAMAGE[-]";
+				hasRow = true;
 			}
 			if (this.item.LifeBoostFromUpgrade != 0)
 			{
-				if (flag)
+				if (hasRow)
 				{
-					text += "\n";
-					text2 += "\n";
+					resultsText += "\n";
+					namesText += "\n";
 				}
-				text = text + this.item.LifeFinal + " [" + greenString + "]→[-] " + this.item.lifeAtLevel(this.item.level, this.item.upgradeLevel + 1);
-				text2 = text2 + "[" + greenString + "]LIFE[-]";
-				flag = true;
+				resultsText = resultsText + this.item.LifeFinal + " [" + greenString + "]→[-] " + this.item.lifeAtLevel(this.item.level, this.item.upgradeLevel + 1);
+				namesText = namesText + "[" + greenString + "]LIFE[-]";
+				hasRow = true;
 			}
 			if (this.item.ArmorBoostFromUpgrade != 0)
 			{
-				if (flag)
+				if (hasRow)
 				{
-					text += "\n";
-					text2 += "\n";
+					resultsText += "\n";
+					namesText += "\n";
 				}
-				text = text + this.item.ArmorFinal + " [" + yellowString + "]→[-] " + this.item.armorAtLevel(this.item.level, this.item.upgradeLevel + 1);
-				text2 = text2 + "[" + yellowString + "]ARMOR[-]";
-				flag = true;
+				resultsText = resultsText + this.item.ArmorFinal + " [" + yellowString + "]→[-] " + this.item.armorAtLevel(this.item.level, this.item.upgradeLevel + 1);
+				namesText = namesText + "[" + yellowString + "]ARMOR[-]";
+				hasRow = true;
 			}
-			this.upgradeResultsLabel.text = text;
-			this.upgradeNameLabel.text = text2;
+			this.upgradeResultsLabel.text = resultsText;
+			this.upgradeNameLabel.text = namesText;
 			this.itemSlotUpgrade1.Deploy(this.item, false);
 			this.itemSlotUpgrade2.Deploy(this.item, false);
 			break;
@@ -482,8 +482,8 @@ public class PopupPanel : KJBehavior
 			this.salePrice = this.item.cost;
 			this.headerText.text = this.item.Name.ToUpper();
 			// Special ships are priced in Cores and drawn teal. All other ships use Credits.
-			string str = (!this.item.isSpecialShip) ? "Credits" : "Cores";
-			this.bodyText.text = "Are you sure you want to unlock this ship for " + this.salePrice + " " + str + "?";
+			string currencyName = (!this.item.isSpecialShip) ? "Credits" : "Cores";
+			this.bodyText.text = "Are you sure you want to unlock this ship for " + this.salePrice + " " + currencyName + "?";
 			this.standardBuyButton.defaultPrice = (int)this.salePrice;
 			this.standardBuyButton.gameObject.SetActive(true);
 			this.standardBuyButton.buttonLabel = "Unlock Ship";
@@ -1073,10 +1073,10 @@ public class PopupPanel : KJBehavior
 	/// </summary>
 	public void SwapEquip(int id)
 	{
-		ItemBasic itemBasic = ProfileController.Singleton.equipList[id];
+		ItemBasic replacedItem = ProfileController.Singleton.equipList[id];
 		ProfileController.Singleton.equipList[id] = this.item;
 		ProfileController.Singleton.inventoryList.Remove(this.item);
-		ProfileController.Singleton.inventoryList.Add(itemBasic);
+		ProfileController.Singleton.inventoryList.Add(replacedItem);
 		this.ClosePanel();
 		ItemMenuController.Singleton.GoBackToInventory();
 	}

@@ -87,14 +87,14 @@ public class TutorialTapHere : KJBehavior
 	
 	void Run()
 	{	
-		float nVal = Mathf.Sin(Time.time * 3f);
+		float wave = Mathf.Sin(Time.time * 3f);
 		float colVal = Mathf.Abs(Mathf.Sin(Time.time * 4f));
 			
-		float v = anchorY + (nVal * moveRange);
+		float posY = anchorY + (wave * moveRange);
 		
 		if (glowSprite != null)
 			glowSprite.color = Color.Lerp(glowColor, originalColor, colVal);
-		KJMath.SetY(this, v);
+		KJMath.SetY(this, posY);
 	}
 	
 	public void Hide()
