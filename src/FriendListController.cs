@@ -5,7 +5,7 @@ public class FriendListController : MonoBehaviour {
 	
 	public GameObject friendPanel;
 	
-	private bool oncTime;
+	private bool backHandled;
 	
 	protected void Start() {
 		Singleton = this;
@@ -14,11 +14,11 @@ public class FriendListController : MonoBehaviour {
 	}
 	
 	private void Update() {
-        // oncTime makes the back key act only once per scene instance, since GetKey stays true
+        // backHandled makes the back key act only once per scene instance, since GetKey stays true
         // while the key is held.
-        if (!oncTime && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
+        if (!backHandled && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
             OnBack();
-            oncTime = true;
+            backHandled = true;
         }
     }
 

@@ -215,10 +215,10 @@ public class FriendProfileController : SlidingMenuController {
 					ProfileController.hasCollectedCargo = false;
 					MenuController.LoadToScene(4);
 				}else{
-					MenuController.LoadToScene(2);
+					MenuController.LoadToScene(SceneId.Hangar);
 				}
 			} else {
-				MenuController.LoadToScene(10);
+				MenuController.LoadToScene(SceneId.FriendList);
 			}
 		}
 		

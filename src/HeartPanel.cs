@@ -59,10 +59,10 @@ public class HeartPanel : KJBehavior
 			// Ticks are 100 ns, so dividing by 10,000,000 gives whole seconds; the pending
 			// seconds, rounded up to whole refill periods, count as missing hearts out of 4.
 			float timeDifference = ((ProfileController.RefillMarkedTime - System.DateTime.UtcNow.Ticks) / 10000000);
-			ProfileController.Hearts = 4 - (int)Mathf.Ceil(timeDifference / ProfileController.SecondsPerRefill);
+			ProfileController.Hearts = ProfileController.MaxHearts - (int)Mathf.Ceil(timeDifference / ProfileController.SecondsPerRefill);
 		}
 		
-		if (ProfileController.Hearts < 4)
+		if (ProfileController.Hearts < ProfileController.MaxHearts)
 		{
 			// Runs once at once so the label shows before the first one-second tick.
 			AddTimer(Tick, 1.0f);
@@ -103,7 +103,7 @@ public class HeartPanel : KJBehavior
 			RefillHeart();
 			
 			// The countdown stops only at 4 hearts; below that, each due tick gains a heart.
-			if (ProfileController.Hearts == 4)
+			if (ProfileController.Hearts == ProfileController.MaxHearts)
 			{
 				refillLabel.text = string.Empty;
 				RemoveAllTimers();
@@ -147,7 +147,7 @@ public class HeartPanel : KJBehavior
 	
 	private void BuyHearts()
 	{
-		if (ProfileController.Hearts == 4)
+		if (ProfileController.Hearts == ProfileController.MaxHearts)
 		{
 			UIController.ShowSingleClose("PILOTS READY", "Lives are fully restored. All Gemini Pilots standby for action!");
 			return;

@@ -10,7 +10,7 @@ public class ItemMenuController : SlidingMenuController {
 	public GameObject previewPanel;
 	public ItemBasic previewItem;
 	
-	private bool oncTime;
+	private bool backHandled;
 	
 	protected void Start () {
 		Singleton = this;
@@ -22,16 +22,16 @@ public class ItemMenuController : SlidingMenuController {
 	}
 	
 	private void Update() {
-        // oncTime limits the Android back key to one action per scene instance.
-        if (!oncTime && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
+        // backHandled limits the Android back key to one action per scene instance.
+        if (!backHandled && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
             OnBack();
-            oncTime = true;
+            backHandled = true;
         }
     }
 
     private void OnBack() {
         if (currentPanel == inventoryPanel) {
-            MenuController.LoadToScene(2);
+            MenuController.LoadToScene(SceneId.Hangar);
         }
         
         if (currentPanel == previewPanel) {

@@ -4,7 +4,7 @@ using Stores;
 using UnityEngine;
 
 public class LoginSceneController : MonoBehaviour {
-    bool oncTime;
+    bool backHandled;
     ConnectFacebook connectFB = new ConnectFacebook();
     private void OnLoginGuestReal()
     {
@@ -51,7 +51,7 @@ public class LoginSceneController : MonoBehaviour {
         SocialController.MergeFriendLists();
         UIController.ClosePopUp();
         DataController.LoadSocialData();
-        MenuController.LoadToScene(2);
+        MenuController.LoadToScene(SceneId.Hangar);
 
         // After logging in with the old id, the id is restored to the vendor id.
         SocialController.id = SocialController.vendorId;
@@ -93,9 +93,9 @@ public class LoginSceneController : MonoBehaviour {
     }
 
     private void Update() {
-        if (!oncTime && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
+        if (!backHandled && Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
             OnBack();
-            oncTime = true;
+            backHandled = true;
         }
     }
 
@@ -152,7 +152,7 @@ public class LoginSceneController : MonoBehaviour {
         SocialController.MergeFriendLists();
         UIController.ClosePopUp();
         DataController.LoadSocialData();
-        MenuController.LoadToScene(2);
+        MenuController.LoadToScene(SceneId.Hangar);
     }
     /// <summary>
     /// The friend list is requested, then CalibrateForUser merges it and loads the hangar.
