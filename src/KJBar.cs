@@ -32,8 +32,8 @@ public class KJBar : KJBehavior {
 		borderBar.transform.localScale = new Vector3(borderBarWidth, borderBarHeight, 1.0f);
 
 		// Half the extra width, shifted left so the border overhangs both ends equally.
-		float bbd = ((borderBarWidth - 1.0f) * 0.5f);
-		borderBar.transform.localPosition = new Vector3(-bbd, 0, 0);
+		float borderOffset = ((borderBarWidth - 1.0f) * 0.5f);
+		borderBar.transform.localPosition = new Vector3(-borderOffset, 0, 0);
 
 	}
 
@@ -72,7 +72,7 @@ public class KJBar : KJBehavior {
 			
 				// Main fill closes 8% of the remaining gap per call, so it slows as it nears the
 				// target; a 0.5 gap gives a 0.04 step, and gaps under 0.01 snap.
-				mainProgress += (diff) * 0.08f;;
+				mainProgress += (diff) * 0.08f;
 				finished = false;
 			}
 		}
@@ -84,7 +84,7 @@ public class KJBar : KJBehavior {
 			if (diff > -0.01f) flashProgress = progress;
 			else {
 			
-				flashProgress += (diff) * 0.08f;;
+				flashProgress += (diff) * 0.08f;
 				finished = false;
 			}
 		}

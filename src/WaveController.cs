@@ -438,7 +438,7 @@ public class WaveController
 			// Squads enter from a random side, and when approachSwitch is set they alternate sides
 			// per squad.
 			approachDir = (KJDice.Roll(50) ? 1 : -1);
-			approachSwitch = (KJDice.Roll(50) ? true : false);
+			approachSwitch = KJDice.Roll(50);
 			if (WaveController.spawnGems)
 			{
 				WaveController.BurstSpawnGems();
